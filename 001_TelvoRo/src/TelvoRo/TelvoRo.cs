@@ -1,0 +1,555 @@
+using global::System;
+using global::System.Collections;
+using global::System.Collections.Generic;
+using global::System.ComponentModel;
+using global::System.Diagnostics;
+using global::System.IO;
+using global::System.Reflection;
+using global::System.Resources;
+using global::System.Runtime.CompilerServices;
+using global::System.Runtime.ExceptionServices;
+using global::System.Runtime.InteropServices;
+using global::System.Security;
+using global::System.Security.Permissions;
+using global::System.Windows;
+using global::System.Windows.Controls;
+using global::System.Windows.Input;
+using global::System.Windows.Interop;
+using global::System.Windows.Media;
+using global::System.Windows.Media.Imaging;
+using global::System.Xml;
+
+namespace TelvoRo
+{
+    public class TrayItem
+    {
+        public Guid ProviderID;
+        public Guid ID;
+        public string ProviderItemID;
+        public string Name;
+        public int AssetType;
+        public string Description;
+        public string WebsiteUrl;
+        public string BadgeID;
+        public bool IsComp;
+        public string SmallImageUrl;
+        public string LargeImageUrl;
+        public List<Tuple<string, string>> UnknownAttributes;
+
+        /// <summary>
+        /// The provider item ID comes before the GUID ID in the parameter list, unlike the field
+        /// order.
+        /// </summary>
+        public TrayItem(Guid providerID, string providerItemID, Guid id, string name, int assetType, string description, string websiteURL, string badgeID, [MarshalAs(UnmanagedType.U1)] bool bIsComp, string smallImageUrl, string largeImageUrl, List<Tuple<string, string>> unknownAttributes)
+        {
+            this.ProviderID = providerID;
+            this.ID = id;
+            this.ProviderItemID = providerItemID;
+            this.Name = name;
+            this.AssetType = assetType;
+            this.Description = description;
+            this.WebsiteUrl = websiteURL;
+            this.BadgeID = badgeID;
+            this.IsComp = bIsComp;
+            this.SmallImageUrl = smallImageUrl;
+            this.LargeImageUrl = largeImageUrl;
+            this.UnknownAttributes = unknownAttributes;
+        }
+    }
+
+    public class LegacyTray
+    {
+        public LegacyTray()
+        {
+        }
+    }
+
+    [DefaultMember("Item")]
+    public class ItemSingleVersionMetadata : Dictionary<string, object>
+    {
+        public ItemSingleVersionMetadata()
+        {
+        }
+    }
+
+    [DefaultMember("Item")]
+    public class ItemMetadata : List<ItemSingleVersionMetadata>
+    {
+        public ItemMetadata()
+        {
+        }
+    }
+
+    [DefaultMember("Item")]
+    public class SearchResults : List<ItemMetadata>
+    {
+        public SearchResults()
+        {
+        }
+    }
+
+    public class IPMParams : IDisposable
+    {
+        public string m_strAppPath;
+        public string m_strLangPath;
+        public string m_strProdID;
+        public string m_strProdTitle;
+        public string m_strLangCode;
+        public string m_strMainNlr;
+        public string m_strMainRegKey;
+        public string m_strMainDTAFileName;
+        public string m_strSubLicense;
+        public string m_strSubNlr;
+        public string m_strSubRegKey;
+        public string m_strSubDTAFileName;
+        public string m_strAppName;
+        public string m_strAppFolderName;
+        public int m_nAppLaunchMode;
+        public bool m_bShowAgreeToEULA;
+        public bool m_bSignInRequired;
+        public bool m_bShowAllUIOnLaunch;
+        public bool m_bShowAllUIOnExit;
+        public bool m_bSilentMode;
+        public bool m_bUserMode;
+        public bool m_bHasSublicenseInSilentMode;
+        public ValueType m_hParent;
+
+        /// <summary>
+        /// Every flag starts false and the launch mode starts at 0. Only the sublicense name has a
+        /// non-empty default.
+        /// </summary>
+        public IPMParams()
+        {
+            this.m_strSubLicense = "SubLicenseId";
+            this.m_nAppLaunchMode = 0;
+            this.m_bShowAgreeToEULA = false;
+            this.m_bSignInRequired = false;
+            this.m_bShowAllUIOnLaunch = false;
+            this.m_bShowAllUIOnExit = false;
+            this.m_bSilentMode = false;
+            this.m_bUserMode = false;
+            this.m_bHasSublicenseInSilentMode = false;
+        }
+
+        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+        {
+        }
+
+        public void Dispose()
+        {
+            this.Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+    }
+
+    public class IPMInt : IDisposable
+    {
+        private ValueType m_nInt;
+
+        public IPMInt(ValueType nInt)
+        {
+            this.m_nInt = nInt;
+        }
+
+        public ValueType GetIntPtr()
+        {
+            return this.m_nInt;
+        }
+
+        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+        {
+        }
+
+        public void Dispose()
+        {
+            this.Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+    }
+
+    public partial class StreamWrapper : Stream
+    {
+        private unsafe IStream* m_pStream;
+
+        /// <summary>
+        /// The base stream is disposed in finally, so it is closed even if the native cleanup call
+        /// throws.
+        /// </summary>
+        [HandleProcessCorruptedStateExceptions]
+        protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+        {
+            if (disposing)
+            {
+                try
+                {
+                    this.gea();
+                }
+                finally
+                {
+                    base.Dispose(true);
+                }
+            }
+            else
+            {
+                try
+                {
+                    this.gea();
+                }
+                finally
+                {
+                    base.Dispose(false);
+                }
+            }
+        }
+    }
+}
+
+namespace TelvoRo
+{
+    public class DigitalAssetManager : IDisposable
+    {
+        private XmlDocument m_MergedCategoryTree;
+
+        public DigitalAssetManager()
+        {
+            this.m_MergedCategoryTree = null;
+        }
+
+        public static void UnInit()
+        {
+            Module1.ResetDigitalAssetManager();
+        }
+
+        /// <summary>
+        /// Only drops the reference to the merged category tree. The native asset manager is reset
+        /// separately through UnInit.
+        /// </summary>
+        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+        {
+            if (disposing)
+            {
+                this.m_MergedCategoryTree = null;
+            }
+        }
+
+        public void Dispose()
+        {
+            this.Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+    }
+}
+
+namespace TelvoRo
+{
+    public class AppPrefManager
+    {
+        public static string m_RootRegKey;
+
+    }
+
+    public class AppPrefObject<DataType>
+    {
+        private string m_SectionID;
+        private string m_PrefID;
+        private DataType m_DefaultValue;
+
+        public AppPrefObject(string sectionID, string prefID, DataType defaultValue)
+        {
+            this.m_SectionID = sectionID;
+            this.m_PrefID = prefID;
+            this.m_DefaultValue = defaultValue;
+        }
+    }
+}
+
+namespace TelvoRo
+{
+    public class IPMMessagingSystem : IDisposable
+    {
+        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+        {
+        }
+
+        public void Dispose()
+        {
+            this.Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+    }
+
+    public class IPMMessageCallback : IDisposable
+    {
+        private unsafe IPMMessageCallbackWrapper* m_pIpmCallbackWrapper;
+
+        /// <summary>
+        /// The 40-byte native block is freed if initialising it throws, so a failed constructor
+        /// does not leak it.
+        /// </summary>
+        public unsafe IPMMessageCallback()
+        {
+            this.m_pIpmCallbackWrapper = null;
+            IPMMessageCallbackWrapper* ptr = (IPMMessageCallbackWrapper*)Module1.@new(40u);
+            IPMMessageCallbackWrapper* value;
+            try
+            {
+                // A null allocation leaves the wrapper pointer null rather than throwing.
+                if (ptr != null)
+                {
+                    value = Module1.dam(ptr);
+                }
+                else
+                {
+                    value = null;
+                }
+            }
+            catch
+            {
+                Module1.delete((void*)ptr, 40u);
+                throw;
+            }
+            this.m_pIpmCallbackWrapper = value;
+        }
+
+        /// <summary>
+        /// The pointer is nulled after freeing so a second call does nothing.
+        /// </summary>
+        private unsafe void DestroyCallbackWrapper()
+        {
+            IPMMessageCallbackWrapper* ptr = this.m_pIpmCallbackWrapper;
+            if (ptr != null)
+            {
+                Module1.dac(ptr);
+                // The size passed to delete must match the 40 bytes allocated in the constructor.
+                Module1.delete((void*)ptr, 40u);
+            }
+            this.m_pIpmCallbackWrapper = null;
+        }
+
+        public static void Init()
+        {
+            Module1.ResetMessagingSystem();
+        }
+
+        [HandleProcessCorruptedStateExceptions]
+        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+        {
+            if (!disposing)
+            {
+                this.DestroyCallbackWrapper();
+            }
+        }
+
+        public void Dispose()
+        {
+            this.Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+    }
+}
+
+
+/// <summary>
+/// Hosts a native child window inside WPF. The window is built through the stored create delegate,
+/// and customData is kept alongside it.
+/// </summary>
+public class WPFHwndHost : HwndHost, IKeyboardInputSink
+{
+    private unsafe MiviLin.WindowCreateDelegate* m_CreateDelegate;
+    private string m_Data;
+
+    public unsafe WPFHwndHost(string customData, MiviLin.WindowCreateDelegate* createDelegate)
+    {
+        this.m_CreateDelegate = createDelegate;
+        this.m_Data = customData;
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    public virtual unsafe bool TabInto(TraversalRequest request)
+    {
+        IntPtr handle = this.Handle;
+        Module1.SetFocus((HWND__*)handle.ToPointer());
+        // The message goes to whatever window holds focus after SetFocus, which can be a child of
+        // this host rather than the host itself.
+        int msg = Module1.SendMessageW(Module1.GetFocus(), 135u, 0u, 0);
+        byte b;
+        if (msg != 0)
+        {
+            b = 1;
+        }
+        else
+        {
+            b = 0;
+        }
+        return b != 0;
+    }
+
+    /// <summary>
+    /// Left empty, so destroying the native window is not done here.
+    /// </summary>
+    protected override void DestroyWindowCore(HandleRef hwnd)
+    {
+    }
+}
+
+/// <summary>
+/// Grid that paints one brush behind all of its children.
+/// </summary>
+public class RootElement : Grid
+{
+    private Brush m_pBrush;
+
+    public RootElement(Brush brush)
+    {
+        this.m_pBrush = brush;
+        // A null brush falls back to the system control colour, so OnRender always has something
+        // to draw.
+        if (this.m_pBrush == null)
+        {
+            this.m_pBrush = SystemColors.ControlBrush;
+        }
+    }
+
+    protected override void OnRender(DrawingContext drawingContext)
+    {
+        // A fixed 10000 x 10000 rectangle covers any layout size up to that bound, without
+        // depending on ActualWidth or ActualHeight.
+        Rect rectangle = new Rect(0.0, 0.0, 10000.0, 10000.0);
+        drawingContext.DrawRectangle(this.m_pBrush, null, rectangle);
+    }
+}
+
+/// <summary>
+/// Resolves assemblies the runtime cannot find by looking for "&lt;simple name&gt;.dll" next to the
+/// requesting assembly, then next to the root assembly.
+/// </summary>
+internal class AssemblyResolver : IDisposable
+{
+    private string rootAssemblyPath;
+    private AppDomain appDomain;
+    private ResolveEventHandler handler;
+
+    public AssemblyResolver(string root, AppDomain domain)
+    {
+        this.rootAssemblyPath = root;
+        this.appDomain = domain;
+        this.handler = null;
+        // The handler is subscribed only when both a root path and a domain are given. Otherwise
+        // handler stays null and Unregister does nothing.
+        if (this.rootAssemblyPath != null && this.appDomain != null)
+        {
+            ResolveEventHandler value = new ResolveEventHandler(this.Handler);
+            this.handler = value;
+            this.appDomain.AssemblyResolve += value;
+        }
+    }
+
+    private void Unregister()
+    {
+        // Guarded so disposing a resolver that never subscribed does not touch a null appDomain.
+        ResolveEventHandler handler = this.handler;
+        if (handler != null)
+        {
+            this.appDomain.AssemblyResolve -= handler;
+        }
+    }
+
+    /// <summary>
+    /// Returns null when the file is missing or cannot be loaded, so the caller can fall through to
+    /// the next folder.
+    /// </summary>
+    public Assembly TryLoad(string location, string name)
+    {
+        string directoryName = Path.GetDirectoryName(location);
+        Assembly assembly;
+        string path;
+        AssemblyName assemblyName = new AssemblyName(name);
+        path = Path.Combine(directoryName, assemblyName.Name) + ".dll";
+        assembly = null;
+        if (!File.Exists(path))
+        {
+            return assembly;
+        }
+        try
+        {
+            assembly = Assembly.LoadFrom(path);
+            return assembly;
+        }
+        catch (Exception)
+        {
+            return assembly;
+        }
+    }
+
+    public Assembly Handler(object sender, ResolveEventArgs args)
+    {
+        Assembly assembly;
+        Assembly requestingAssembly = args.RequestingAssembly;
+        assembly = null;
+        // RequestingAssembly can be null, for example for loads not triggered by another assembly.
+        // In that case only the root folder is tried.
+        if (requestingAssembly != null)
+        {
+            assembly = this.TryLoad(requestingAssembly.Location, args.Name);
+        }
+
+        // The requesting assembly's own folder wins. The root folder is only a fallback.
+        if (assembly == null)
+        {
+            assembly = this.TryLoad(this.rootAssemblyPath, args.Name);
+        }
+        return assembly;
+    }
+
+    /// <summary>
+    /// Unsubscribes only on explicit Dispose. A lingering AssemblyResolve subscription keeps this
+    /// object reachable from the AppDomain.
+    /// </summary>
+    protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+    {
+        if (disposing)
+        {
+            this.Unregister();
+        }
+    }
+
+    public void Dispose()
+    {
+        this.Dispose(true);
+        GC.SuppressFinalize(this);
+    }
+}
+
+/// <summary>
+/// Holds an unowned native bind pointer. UnBind clears it so that later InvokeEvent calls do
+/// nothing.
+/// </summary>
+public class CManagedInteropDS
+{
+    private unsafe Framework.IBaseBind* m_pBind;
+
+    public unsafe CManagedInteropDS(Framework.IBaseBind* rBind)
+    {
+        this.m_pBind = rBind;
+    }
+
+    public unsafe void UnBind()
+    {
+        this.m_pBind = null;
+    }
+
+    public unsafe Framework.IBaseBind* GetBind()
+    {
+        return this.m_pBind;
+    }
+
+    public unsafe void InvokeEvent()
+    {
+        Framework.IBaseBind* pBind = this.m_pBind;
+        // After UnBind, or when constructed with null, no native call is made.
+        if (pBind != null)
+        {
+            Module1.dim((Framework.IEventBind*)pBind);
+        }
+    }
+}
