@@ -18,6 +18,8 @@ using global::System.Windows.Interop;
 using global::System.Windows.Media;
 using global::System.Windows.Media.Imaging;
 using global::System.Xml;
+using global::System.Globalization;
+using global::Microsoft.Win32;
 
 namespace TelvoRo
 {
@@ -167,41 +169,6 @@ namespace TelvoRo
         }
     }
 
-    public partial class StreamWrapper : Stream
-    {
-        private unsafe IStream* m_pStream;
-
-        /// <summary>
-        /// The base stream is disposed in finally, so it is closed even if the native cleanup call
-        /// throws.
-        /// </summary>
-        [HandleProcessCorruptedStateExceptions]
-        protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
-        {
-            if (disposing)
-            {
-                try
-                {
-                    this.gea();
-                }
-                finally
-                {
-                    base.Dispose(true);
-                }
-            }
-            else
-            {
-                try
-                {
-                    this.gea();
-                }
-                finally
-                {
-                    base.Dispose(false);
-                }
-            }
-        }
-    }
 }
 
 namespace TelvoRo
@@ -217,7 +184,6 @@ namespace TelvoRo
 
         public static void UnInit()
         {
-            Module1.ResetDigitalAssetManager();
         }
 
         /// <summary>
@@ -260,6 +226,34 @@ namespace TelvoRo
             this.m_PrefID = prefID;
             this.m_DefaultValue = defaultValue;
         }
+
+        /// <summary>
+        /// The preference stored under the root key, section and name of the current user; the
+        /// default where none is stored.
+        /// </summary>
+        public DataType Value
+        {
+            get
+            {
+                using (RegistryKey key = Registry.CurrentUser.OpenSubKey(this.KeyPath))
+                {
+                    object value = key?.GetValue(this.m_PrefID);
+                    return value == null ? this.m_DefaultValue : (DataType)Convert.ChangeType(value, typeof(DataType), CultureInfo.InvariantCulture);
+                }
+            }
+            set
+            {
+                using (RegistryKey key = Registry.CurrentUser.CreateSubKey(this.KeyPath))
+                {
+                    key.SetValue(this.m_PrefID, Convert.ToString(value, CultureInfo.InvariantCulture));
+                }
+            }
+        }
+
+        private string KeyPath
+        {
+            get { return string.IsNullOrEmpty(AppPrefManager.m_RootRegKey) ? this.m_SectionID : AppPrefManager.m_RootRegKey + "\\" + this.m_SectionID; }
+        }
     }
 }
 
@@ -280,55 +274,47 @@ namespace TelvoRo
 
     public class IPMMessageCallback : IDisposable
     {
-        private unsafe IPMMessageCallbackWrapper* m_pIpmCallbackWrapper;
+        // The messaging system delivers download progress to the callback registered last.
+        private static IPMMessageCallback s_Registered;
+        private Func<long, bool> m_OnDownloadProgressChanged;
 
         /// <summary>
-        /// The 40-byte native block is freed if initialising it throws, so a failed constructor
-        /// does not leak it.
+        /// Registers this callback with the messaging system.
         /// </summary>
-        public unsafe IPMMessageCallback()
+        public IPMMessageCallback()
         {
-            this.m_pIpmCallbackWrapper = null;
-            IPMMessageCallbackWrapper* ptr = (IPMMessageCallbackWrapper*)Module1.@new(40u);
-            IPMMessageCallbackWrapper* value;
-            try
-            {
-                // A null allocation leaves the wrapper pointer null rather than throwing.
-                if (ptr != null)
-                {
-                    value = Module1.dam(ptr);
-                }
-                else
-                {
-                    value = null;
-                }
-            }
-            catch
-            {
-                Module1.delete((void*)ptr, 40u);
-                throw;
-            }
-            this.m_pIpmCallbackWrapper = value;
+            s_Registered = this;
+        }
+
+        public void SetOnDownloadProgressChangedCallback(Func<long, bool> callback)
+        {
+            this.m_OnDownloadProgressChanged = callback;
         }
 
         /// <summary>
-        /// The pointer is nulled after freeing so a second call does nothing.
+        /// Hands a download position to the registered callback; true means go on.
         /// </summary>
-        private unsafe void DestroyCallbackWrapper()
+        internal static bool ReportDownloadProgress(long position)
         {
-            IPMMessageCallbackWrapper* ptr = this.m_pIpmCallbackWrapper;
-            if (ptr != null)
+            Func<long, bool> callback = s_Registered?.m_OnDownloadProgressChanged;
+            return callback == null || callback(position);
+        }
+
+        /// <summary>
+        /// Unregistering is cleared after the first call so a second call does nothing.
+        /// </summary>
+        private void DestroyCallbackWrapper()
+        {
+            if (s_Registered == this)
             {
-                Module1.dac(ptr);
-                // The size passed to delete must match the 40 bytes allocated in the constructor.
-                Module1.delete((void*)ptr, 40u);
+                s_Registered = null;
             }
-            this.m_pIpmCallbackWrapper = null;
+            this.m_OnDownloadProgressChanged = null;
         }
 
         public static void Init()
         {
-            Module1.ResetMessagingSystem();
+            s_Registered = null;
         }
 
         [HandleProcessCorruptedStateExceptions]
@@ -349,48 +335,6 @@ namespace TelvoRo
 }
 
 
-/// <summary>
-/// Hosts a native child window inside WPF. The window is built through the stored create delegate,
-/// and customData is kept alongside it.
-/// </summary>
-public class WPFHwndHost : HwndHost, IKeyboardInputSink
-{
-    private unsafe MiviLin.WindowCreateDelegate* m_CreateDelegate;
-    private string m_Data;
-
-    public unsafe WPFHwndHost(string customData, MiviLin.WindowCreateDelegate* createDelegate)
-    {
-        this.m_CreateDelegate = createDelegate;
-        this.m_Data = customData;
-    }
-
-    [return: MarshalAs(UnmanagedType.U1)]
-    public virtual unsafe bool TabInto(TraversalRequest request)
-    {
-        IntPtr handle = this.Handle;
-        Module1.SetFocus((HWND__*)handle.ToPointer());
-        // The message goes to whatever window holds focus after SetFocus, which can be a child of
-        // this host rather than the host itself.
-        int msg = Module1.SendMessageW(Module1.GetFocus(), 135u, 0u, 0);
-        byte b;
-        if (msg != 0)
-        {
-            b = 1;
-        }
-        else
-        {
-            b = 0;
-        }
-        return b != 0;
-    }
-
-    /// <summary>
-    /// Left empty, so destroying the native window is not done here.
-    /// </summary>
-    protected override void DestroyWindowCore(HandleRef hwnd)
-    {
-    }
-}
 
 /// <summary>
 /// Grid that paints one brush behind all of its children.
@@ -520,36 +464,3 @@ internal class AssemblyResolver : IDisposable
     }
 }
 
-/// <summary>
-/// Holds an unowned native bind pointer. UnBind clears it so that later InvokeEvent calls do
-/// nothing.
-/// </summary>
-public class CManagedInteropDS
-{
-    private unsafe Framework.IBaseBind* m_pBind;
-
-    public unsafe CManagedInteropDS(Framework.IBaseBind* rBind)
-    {
-        this.m_pBind = rBind;
-    }
-
-    public unsafe void UnBind()
-    {
-        this.m_pBind = null;
-    }
-
-    public unsafe Framework.IBaseBind* GetBind()
-    {
-        return this.m_pBind;
-    }
-
-    public unsafe void InvokeEvent()
-    {
-        Framework.IBaseBind* pBind = this.m_pBind;
-        // After UnBind, or when constructed with null, no native call is made.
-        if (pBind != null)
-        {
-            Module1.dim((Framework.IEventBind*)pBind);
-        }
-    }
-}
