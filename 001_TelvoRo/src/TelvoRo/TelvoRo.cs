@@ -4,6 +4,7 @@ using global::System.Collections.Generic;
 using global::System.ComponentModel;
 using global::System.Diagnostics;
 using global::System.IO;
+using global::System.Net;
 using global::System.Reflection;
 using global::System.Resources;
 using global::System.Runtime.CompilerServices;
@@ -11,6 +12,7 @@ using global::System.Runtime.ExceptionServices;
 using global::System.Runtime.InteropServices;
 using global::System.Security;
 using global::System.Security.Permissions;
+using global::System.Text;
 using global::System.Windows;
 using global::System.Windows.Controls;
 using global::System.Windows.Input;
@@ -173,17 +175,239 @@ namespace TelvoRo
 
 namespace TelvoRo
 {
+    /// <summary>
+    /// HTTP client of the online content service at the ServiceUrl preference.
+    /// </summary>
     public class DigitalAssetManager : IDisposable
     {
+        /// <summary>
+        /// Address of the online content service; read when an asset manager is made.
+        /// </summary>
+        public static readonly AppPrefObject<string> ServiceUrl = new AppPrefObject<string>("ContentExchange", "ServiceUrl", "http://127.0.0.1:8765/");
+
         private XmlDocument m_MergedCategoryTree;
+        private string m_ServiceUrl;
 
         public DigitalAssetManager()
         {
             this.m_MergedCategoryTree = null;
+            this.m_ServiceUrl = ServiceUrl.Value.TrimEnd('/') + "/";
         }
 
+        /// <summary>
+        /// Nothing is shared between asset managers, so there is nothing to reset.
+        /// </summary>
         public static void UnInit()
         {
+        }
+
+        /// <summary>
+        /// True once the category tree has been fetched from the service.
+        /// </summary>
+        public bool IsInitialized
+        {
+            get { return this.m_MergedCategoryTree != null; }
+        }
+
+        /// <summary>
+        /// The service's category tree (nodes/node, each node holding its child nodes), fetched once
+        /// and kept until ResetCache; an empty document, not kept, while the service cannot be reached.
+        /// </summary>
+        public XmlDocument MergedCategoryTree
+        {
+            get
+            {
+                if (this.m_MergedCategoryTree == null)
+                {
+                    try
+                    {
+                        this.m_MergedCategoryTree = this.Get("categories");
+                    }
+                    catch (WebException)
+                    {
+                        return new XmlDocument();
+                    }
+                }
+                return this.m_MergedCategoryTree;
+            }
+        }
+
+        public void ResetCache()
+        {
+            this.m_MergedCategoryTree = null;
+        }
+
+        /// <summary>
+        /// Adds the asset to results; false when the service does not know it.
+        /// </summary>
+        public bool SearchByAssetID(string assetID, SearchResults results)
+        {
+            return Read(this.Get("asset?id=" + Uri.EscapeDataString(assetID)), results) > 0;
+        }
+
+        /// <summary>
+        /// Adds the page of count results from the one-based start to results; returns the total available.
+        /// </summary>
+        public int Search(string query, SortOrder sortOrder, string contentFilter, int start, int count, SearchResults results)
+        {
+            return Read(this.Get(SearchRequest(query, sortOrder, contentFilter, start, count)), results);
+        }
+
+        /// <summary>
+        /// Like Search, among the assets the user gave that action; filter pairs (field, value) must all match.
+        /// </summary>
+        public int SearchByUserAction(UserAction action, string query, List<Tuple<string, string>> filter, SortOrder sortOrder, string contentFilter, int start, int count, SearchResults results)
+        {
+            string request = SearchRequest(query, sortOrder, contentFilter, start, count) + "&action=" + (int)action;
+            if (filter != null)
+            {
+                foreach (Tuple<string, string> pair in filter)
+                {
+                    request += "&filter=" + Uri.EscapeDataString(pair.Item1 + ":" + pair.Item2);
+                }
+            }
+            return Read(this.Get(request), results);
+        }
+
+        public void DownloadAsset(string url, string folder)
+        {
+            Download(url, folder);
+        }
+
+        /// <summary>
+        /// Downloads each URL in turn; false as soon as one fails or is cancelled. The flag is not
+        /// used by this service.
+        /// </summary>
+        public bool DownloadAssets(string urls, bool bFlag, string folder)
+        {
+            foreach (string url in urls.Split('|'))
+            {
+                if (!Download(url, folder))
+                {
+                    return false;
+                }
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// The URL with a new session key; a URL that is not the service's comes back unchanged.
+        /// </summary>
+        public string RefreshUrl(string url)
+        {
+            using (WebClient client = new WebClient())
+            {
+                client.Encoding = Encoding.UTF8;
+                return client.DownloadString(this.m_ServiceUrl + "refresh?url=" + Uri.EscapeDataString(url));
+            }
+        }
+
+        private XmlDocument Get(string request)
+        {
+            XmlDocument document = new XmlDocument();
+            document.Load(this.m_ServiceUrl + request);
+            return document;
+        }
+
+        private static string SearchRequest(string query, SortOrder sortOrder, string contentFilter, int start, int count)
+        {
+            return string.Format(CultureInfo.InvariantCulture, "search?q={0}&sort={1}&content={2}&start={3}&count={4}",
+                Uri.EscapeDataString(query ?? ""), (int)sortOrder, Uri.EscapeDataString(contentFilter ?? ""), start, count);
+        }
+
+        /// <summary>
+        /// Adds one ItemMetadata per asset and one ItemSingleVersionMetadata per file version to
+        /// results; returns the total the service reports.
+        /// </summary>
+        private static int Read(XmlDocument response, SearchResults results)
+        {
+            foreach (XmlElement asset in response.DocumentElement.SelectNodes("asset"))
+            {
+                ItemMetadata item = new ItemMetadata();
+                foreach (XmlElement version in asset.SelectNodes("version"))
+                {
+                    ItemSingleVersionMetadata metadata = new ItemSingleVersionMetadata();
+                    foreach (XmlElement value in version.SelectNodes("v"))
+                    {
+                        string key = value.GetAttribute("k");
+                        object strings;
+                        if (!value.HasAttribute("lang"))
+                        {
+                            metadata[key] = ToValue(key, value.InnerText);
+                        }
+                        else if (metadata.TryGetValue(key, out strings))
+                        {
+                            ((MultiLanguageString)strings).SetLangString(value.GetAttribute("lang"), value.InnerText);
+                        }
+                        else
+                        {
+                            MultiLanguageString newStrings = new MultiLanguageString();
+                            newStrings.SetLangString(value.GetAttribute("lang"), value.InnerText);
+                            metadata[key] = newStrings;
+                        }
+                    }
+                    item.Add(metadata);
+                }
+                results.Add(item);
+            }
+            return XmlConvert.ToInt32(response.DocumentElement.GetAttribute("total"));
+        }
+
+        /// <summary>
+        /// The .NET type the callers cast each metadata value to; assetType and assetSubType are the
+        /// numbers of the Providers enums.
+        /// </summary>
+        private static object ToValue(string key, string text)
+        {
+            switch (key)
+            {
+                case "assetType": case "assetSubType": case "numPages": case "pageOrientation":
+                case "totalDownloads": case "totalFavorites": case "netRating": case "userRating":
+                    return XmlConvert.ToInt32(text);
+                case "fileVersion": case "pageWidth": case "pageHeight":
+                    return XmlConvert.ToDouble(text);
+                case "isEntitled": case "isPremium": case "isUserAsset": case "isUserFavorite":
+                    return XmlConvert.ToBoolean(text);
+                case "contentID":
+                    return new Guid(text);
+            }
+            return text;
+        }
+
+        /// <summary>
+        /// Writes the file into folder under the name of the URL's path, reporting the percentage done
+        /// to IPMMessageCallback after each block. A failed or cancelled download leaves no file.
+        /// </summary>
+        private static bool Download(string url, string folder)
+        {
+            int index = url.IndexOf('?');
+            string path = Path.Combine(folder, Path.GetFileName(index > -1 ? url.Remove(index) : url));
+            try
+            {
+                using (WebResponse response = WebRequest.Create(url).GetResponse())
+                using (Stream source = response.GetResponseStream())
+                using (FileStream target = File.Create(path))
+                {
+                    byte[] buffer = new byte[16384];
+                    long position = 0;
+                    int read;
+                    while ((read = source.Read(buffer, 0, buffer.Length)) > 0)
+                    {
+                        target.Write(buffer, 0, read);
+                        position += read;
+                        if (!IPMMessageCallback.ReportDownloadProgress(response.ContentLength > 0 ? position * 100 / response.ContentLength : position))
+                        {
+                            throw new OperationCanceledException();
+                        }
+                    }
+                }
+                return true;
+            }
+            catch (Exception e) when (e is WebException || e is IOException || e is OperationCanceledException)
+            {
+                File.Delete(path);
+                return false;
+            }
         }
 
         /// <summary>

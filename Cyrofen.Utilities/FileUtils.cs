@@ -1,0 +1,201 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net.Http;
+using System.Text;
+
+namespace Cyrofen.Utilities
+{
+    public static class FileUtils
+    {
+        private static readonly Guid kShellLinkClsid = new Guid("00021401-0000-0000-C000-000000000046");
+        private static readonly HashSet<string> s_DeleteOnShutdown = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+        private static readonly HttpClient s_HttpClient = new HttpClient();
+
+        /// <summary>
+        /// True when the folder's entries can be listed.
+        /// </summary>
+        public static bool HasAccessToFolder(string path)
+        {
+            try
+            {
+                Directory.EnumerateFileSystemEntries(path).Any();
+                return true;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// Full path in the folder for the name; when taken, numbered as FileSystemFolder does:
+        /// "a.txt", "a (2).txt", "a (3).txt", until no file or folder has it.
+        /// </summary>
+        public static string GetUniqueName(string folder, string name)
+        {
+            string nameWithoutExtension = Path.GetFileNameWithoutExtension(name);
+            string extension = Path.GetExtension(name);
+            string path = Path.Combine(folder, name);
+            for (int i = 2; File.Exists(path) || Directory.Exists(path); i++)
+            {
+                path = Path.Combine(folder, string.Format("{0} ({1}){2}", nameWithoutExtension, i, extension));
+            }
+            return path;
+        }
+
+        /// <summary>
+        /// Writes a Windows shortcut (.lnk, added when missing) to the target: a shell link header
+        /// and a LinkInfo holding the target as local base path. False when it cannot be written.
+        /// </summary>
+        public static bool CreateShortcut(string target, string linkPath)
+        {
+            try
+            {
+                if (!linkPath.EndsWith(".lnk", StringComparison.OrdinalIgnoreCase))
+                    linkPath += ".lnk";
+                byte[] basePath = Encoding.Default.GetBytes(target + "\0");
+                const int kInfoHeaderSize = 0x1C, kVolumeIdSize = 0x11;
+                int infoSize = kInfoHeaderSize + kVolumeIdSize + basePath.Length + 1;
+                using (var w = new BinaryWriter(File.Create(linkPath)))
+                {
+                    // Header: size, CLSID, flags (HasLinkInfo), attributes, zero times/size/icon, SW_SHOWNORMAL, zero hot key and reserved.
+                    w.Write(0x4C);
+                    w.Write(kShellLinkClsid.ToByteArray());
+                    w.Write(0x2);
+                    w.Write(Directory.Exists(target) ? 0x10 : 0);
+                    w.Write(new byte[32]);
+                    w.Write(1);
+                    w.Write(new byte[12]);
+                    // LinkInfo: sizes, flags (VolumeIDAndLocalBasePath), offsets of VolumeID, base path, no network link, suffix.
+                    foreach (int value in new[] { infoSize, kInfoHeaderSize, 1, kInfoHeaderSize, kInfoHeaderSize + kVolumeIdSize, 0, infoSize - 1 })
+                        w.Write(value);
+                    // VolumeID: size, fixed drive, no serial, label offset, empty label.
+                    foreach (int value in new[] { kVolumeIdSize, 3, 0, 0x10 })
+                        w.Write(value);
+                    w.Write((byte)0);
+                    w.Write(basePath);
+                    w.Write((byte)0);
+                    // Terminal block of the extra data.
+                    w.Write(0);
+                }
+                return true;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// The target of a .lnk shortcut, read from its LinkInfo (local base path and suffix); null
+        /// when the path is not a shortcut or names no local target.
+        /// </summary>
+        public static string GetShortCutTargetPath(string path)
+        {
+            try
+            {
+                if (!string.Equals(Path.GetExtension(path), ".lnk", StringComparison.OrdinalIgnoreCase))
+                    return null;
+                byte[] b = File.ReadAllBytes(path);
+                if (BitConverter.ToInt32(b, 0) != 0x4C)
+                    return null;
+                int flags = BitConverter.ToInt32(b, 0x14);
+                // LinkInfo follows the header and, when present, the ID list with its size field.
+                int info = 0x4C + ((flags & 0x1) != 0 ? 2 + BitConverter.ToUInt16(b, 0x4C) : 0);
+                if ((flags & 0x2) == 0 || (BitConverter.ToInt32(b, info + 8) & 0x1) == 0)
+                    return null;
+                // Headers of 0x24 bytes and more carry Unicode copies of base path and suffix.
+                if (BitConverter.ToInt32(b, info + 4) >= 0x24)
+                    return ReadString(b, info + BitConverter.ToInt32(b, info + 28), Encoding.Unicode) + ReadString(b, info + BitConverter.ToInt32(b, info + 32), Encoding.Unicode);
+                return ReadString(b, info + BitConverter.ToInt32(b, info + 16), Encoding.Default) + ReadString(b, info + BitConverter.ToInt32(b, info + 24), Encoding.Default);
+            }
+            catch (Exception)
+            {
+                return null;
+            }
+        }
+
+        private static string ReadString(byte[] b, int start, Encoding encoding)
+        {
+            int step = encoding == Encoding.Unicode ? 2 : 1;
+            int end = start;
+            while (b[end] != 0 || (step == 2 && b[end + 1] != 0))
+                end += step;
+            return encoding.GetString(b, start, end - start);
+        }
+
+        /// <summary>
+        /// True for an absolute http or https address.
+        /// </summary>
+        public static bool IsWebAddress(string path)
+        {
+            return Uri.TryCreate(path, UriKind.Absolute, out Uri uri) && (uri.Scheme == Uri.UriSchemeHttp || uri.Scheme == Uri.UriSchemeHttps);
+        }
+
+        /// <summary>
+        /// The file name downloaded content gets from its name or address: the last part, without
+        /// a query ("a/font.ttf?key=1" gives "font.ttf").
+        /// </summary>
+        public static string DownloadContentFileName(string name)
+        {
+            if (string.IsNullOrEmpty(name))
+                return name;
+            int query = name.IndexOf('?');
+            return Path.GetFileName(query > -1 ? name.Remove(query) : name);
+        }
+
+        /// <summary>
+        /// Deletes the file when the process exits.
+        /// </summary>
+        public static void AddToDeleteOnShutdownList(string path)
+        {
+            lock (s_DeleteOnShutdown)
+            {
+                if (s_DeleteOnShutdown.Count == 0)
+                    AppDomain.CurrentDomain.ProcessExit += (sender, e) => DeleteOnShutdown();
+                s_DeleteOnShutdown.Add(path);
+            }
+        }
+
+        private static void DeleteOnShutdown()
+        {
+            lock (s_DeleteOnShutdown)
+            {
+                foreach (string path in s_DeleteOnShutdown)
+                {
+                    try
+                    {
+                        File.Delete(path);
+                    }
+                    catch (Exception)
+                    {
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// Downloads the address into folder\fileName (the folder is created) when the file is
+        /// missing or the server's Last-Modified is later than the file's; a failed request
+        /// writes nothing.
+        /// </summary>
+        public static void DownloadFileIfNew(Uri uri, string folder, string fileName)
+        {
+            Directory.CreateDirectory(folder);
+            string path = Path.Combine(folder, fileName);
+            using (HttpResponseMessage response = s_HttpClient.GetAsync(uri, HttpCompletionOption.ResponseHeadersRead).Result)
+            {
+                DateTimeOffset? modified = response.Content.Headers.LastModified;
+                if (!response.IsSuccessStatusCode ||
+                    (File.Exists(path) && (modified == null || modified.Value.UtcDateTime <= File.GetLastWriteTimeUtc(path))))
+                    return;
+                using (FileStream file = File.Create(path))
+                {
+                    response.Content.CopyToAsync(file).Wait();
+                }
+            }
+        }
+    }
+}
