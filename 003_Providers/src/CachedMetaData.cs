@@ -5,7 +5,6 @@ using System.Windows;
 using System.Runtime.Serialization.Json;
 using System.Runtime.Serialization;
 
-using PeldavelWpfDialog;
 
 namespace Providers
 {

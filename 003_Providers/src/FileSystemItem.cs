@@ -349,9 +349,9 @@ namespace Providers
                 {
                     try
                     {
-                        using (ZipContainer zip = new ZipContainer(TargetPath, ZipFileOpenMode.Read))
+                        using (ZipContainer zip = new ZipContainer(TargetPath, ZipFileOpenMode.ReadOnly))
                         {
-                            this.m_UniqueID = zip.GetGUIDMetadata(MetadataProperty.PROP_ASSETUID);
+                            this.m_UniqueID = zip.GetGUIDMetadata(MetadataProperty.Identifier);
                             zip.Close();
                         }
                     }
@@ -377,9 +377,9 @@ namespace Providers
                 {
                     try
                     {
-                        using (ZipContainer zip = new ZipContainer(TargetPath, ZipFileOpenMode.Read))
+                        using (ZipContainer zip = new ZipContainer(TargetPath, ZipFileOpenMode.ReadOnly))
                         {
-                            MultiLanguageString retVal = zip.GetMultiLanguageStringMetadata(MetadataProperty.PROP_KEYWORDS);
+                            MultiLanguageString retVal = zip.GetMultiLanguageStringMetadata(MetadataProperty.Keywords);
                             zip.Close();
                             return retVal;
                         }
@@ -409,9 +409,9 @@ namespace Providers
                 {
                     try
                     {
-                        using (ZipContainer zip = new ZipContainer(TargetPath, ZipFileOpenMode.Read))
+                        using (ZipContainer zip = new ZipContainer(TargetPath, ZipFileOpenMode.ReadOnly))
                         {
-                            MultiLanguageString retVal = zip.GetMultiLanguageStringMetadata(MetadataProperty.PROP_TITLE);
+                            MultiLanguageString retVal = zip.GetMultiLanguageStringMetadata(MetadataProperty.Title);
                             zip.Close();
                             return retVal;
                         }
@@ -432,9 +432,9 @@ namespace Providers
                     try
                     {
                         // Opened in Update mode so the title metadata can be rewritten in place.
-                        using (ZipContainer zip = new FillContainer(TargetPath, ZipFileOpenMode.Update))
+                        using (ZipContainer zip = new FillContainer(TargetPath, ZipFileOpenMode.ReadWrite))
                         {
-                            zip.SetMultiLanguageStringMetadata(MetadataProperty.PROP_TITLE, value);
+                            zip.SetMultiLanguageStringMetadata(MetadataProperty.Title, value);
                             zip.Close();
                         }
                     }
@@ -612,18 +612,18 @@ namespace Providers
                     // retrieve extra info from the zip itself
                     try
                     {
-                        using (var fill = new FillContainer(TargetPath, ZipFileOpenMode.Read))
+                        using (var fill = new FillContainer(TargetPath, ZipFileOpenMode.ReadOnly))
                         {
                             // Any fill type other than these three leaves the subtype as None.
                             switch (fill.Type)
                             {
-                                case FillType.Bitmap:
+                                case FillType.bitmapTile:
                                     m_AssetSubType = AssetSubType.BitmapFill;
                                     break;
-                                case FillType.Texture:
+                                case FillType.vectorTile:
                                     m_AssetSubType = AssetSubType.VectorFill;
                                     break;
-                                case FillType.Fountain:
+                                case FillType.fountain:
                                     m_AssetSubType = AssetSubType.FountainFill;
                                     break;
                             }
@@ -1067,7 +1067,7 @@ namespace Providers
             {
                 // Opens TargetPath, not the targetPath argument. The argument is the same value
                 // when called from LoadThumbMTA.
-                using (ZipContainer zip = new ZipContainer(TargetPath, ZipFileOpenMode.Read))
+                using (ZipContainer zip = new ZipContainer(TargetPath, ZipFileOpenMode.ReadOnly))
                 {
                     BitmapImage thumb = null;
                     // A null stream means the container has no thumbnail, and null is returned.
@@ -1111,7 +1111,7 @@ namespace Providers
                         // cache and falls back to Thumbnail.
                         if (m_TiledPreviewImage == null)
                         {
-                            using (FillContainer fill = new FillContainer(TargetPath, ZipFileOpenMode.Read))
+                            using (FillContainer fill = new FillContainer(TargetPath, ZipFileOpenMode.ReadOnly))
                             {
                                 using (Stream stream = fill.GetImageForTiledPreview(400, 200))
                                 {

@@ -50,7 +50,7 @@ namespace Providers
                                 {
                                     // A subkey with this exact name is still stored under its own
                                     // name when its label is missing or already taken.
-                                    if (keyName == lookFor && !KeyMap.ContainsKey(lookFor))
+                                    if (String.Compare(keyName, lookFor, true) == 0 && !KeyMap.ContainsKey(lookFor))
                                     {
                                         KeyMap.Add(lookFor, path);
                                     }

@@ -438,7 +438,7 @@ namespace SearchOnline
                     if (m_ParentFolder == null)
                         return GetAttribute("name");
                     else
-                        return Path.Combine(m_ParentFolder.Path, GetAttribute("name"));
+                        return System.IO.Path.Combine(m_ParentFolder.Path, GetAttribute("name"));
                 }
                 return base.URI;
             }
@@ -451,7 +451,7 @@ namespace SearchOnline
                 if (m_ParentFolder == null)
                     return Title;
                 else
-                    return Path.Combine(m_ParentFolder.FullDisplayName, Title);
+                    return System.IO.Path.Combine(m_ParentFolder.FullDisplayName, Title);
             }
         }
         
@@ -534,7 +534,7 @@ namespace SearchOnline
             {
                 // Only immediate children are compared, each against this path joined with the
                 // requested one, ignoring case; a path nested deeper is not matched.
-                if (string.Compare(subfolder.Path, Path.Combine(Path, pathToFind), true) == 0)
+                if (string.Compare(subfolder.Path, System.IO.Path.Combine(Path, pathToFind), true) == 0)
                     return subfolder;
             }
             return null;

@@ -330,21 +330,17 @@ namespace TelvoRo
                     foreach (XmlElement value in version.SelectNodes("v"))
                     {
                         string key = value.GetAttribute("k");
-                        object strings;
                         if (!value.HasAttribute("lang"))
                         {
                             metadata[key] = ToValue(key, value.InnerText);
+                            continue;
                         }
-                        else if (metadata.TryGetValue(key, out strings))
+                        object strings;
+                        if (!metadata.TryGetValue(key, out strings))
                         {
-                            ((MultiLanguageString)strings).SetLangString(value.GetAttribute("lang"), value.InnerText);
+                            metadata[key] = strings = new MultiLanguageString();
                         }
-                        else
-                        {
-                            MultiLanguageString newStrings = new MultiLanguageString();
-                            newStrings.SetLangString(value.GetAttribute("lang"), value.InnerText);
-                            metadata[key] = newStrings;
-                        }
+                        ((MultiLanguageString)strings).SetLangString(value.GetAttribute("lang"), value.InnerText);
                     }
                     item.Add(metadata);
                 }

@@ -1,0 +1,177 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using System.Xml;
+using Providers;
+using TelvoRo;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// Runs stubs/content_server.py on a free loopback port for the tests of a class; stops it on Dispose.
+    /// </summary>
+    public sealed class ContentServer : IDisposable
+    {
+        private readonly Process m_Server;
+
+        public ContentServer()
+        {
+            int port = FreePort();
+            string script = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "stubs", "content_server.py");
+            m_Server = Process.Start(new ProcessStartInfo("python3", "\"" + script + "\" --port " + port) { UseShellExecute = false, RedirectStandardOutput = true });
+            m_Server.StandardOutput.ReadLine(); // printed once it listens
+            Url = "http://127.0.0.1:" + port + "/";
+        }
+
+        public string Url { get; }
+
+        public static int FreePort()
+        {
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            return port;
+        }
+
+        /// <summary>
+        /// An asset manager pointed at url (the stand-in by default) through the ServiceUrl preference.
+        /// </summary>
+        public DigitalAssetManager NewManager(string url = null)
+        {
+            DigitalAssetManager.ServiceUrl.Value = url ?? Url;
+            return new DigitalAssetManager();
+        }
+
+        public void Dispose()
+        {
+            m_Server.Kill();
+            m_Server.WaitForExit();
+        }
+    }
+
+    public class DigitalAssetManagerTests : IClassFixture<ContentServer>
+    {
+        private readonly ContentServer m_Server;
+
+        public DigitalAssetManagerTests(ContentServer server)
+        {
+            m_Server = server;
+        }
+
+        private static string[] Ids(SearchResults results)
+        {
+            return results.Select(item => (string)item[0]["assetID"]).ToArray();
+        }
+
+        [Fact]
+        public void CategoryTreeIsFetchedOnceAndKeptUntilResetCache()
+        {
+            DigitalAssetManager offline = m_Server.NewManager("http://127.0.0.1:" + ContentServer.FreePort() + "/");
+            Assert.Empty(offline.MergedCategoryTree.SelectNodes("nodes/node"));
+            Assert.False(offline.IsInitialized);
+
+            DigitalAssetManager dam = m_Server.NewManager();
+            Assert.False(dam.IsInitialized);
+            XmlNodeList roots = dam.MergedCategoryTree.SelectNodes("nodes/node");
+            Assert.True(dam.IsInitialized);
+            Assert.Equal("Root", roots[0].Attributes["name"].Value);
+            Assert.Equal(new[] { "Clipart", "Photos", "Fills", "Templates", "Fonts" }, roots[0].SelectNodes("node").Cast<XmlNode>().Select(n => n.Attributes["name"].Value));
+            Assert.Equal("Tiere", roots[0].SelectSingleNode("node[@name='Clipart']/node[@categoryId='5']").Attributes["label_de"].Value);
+            Assert.Same(dam.MergedCategoryTree, dam.MergedCategoryTree);
+            dam.ResetCache();
+            Assert.False(dam.IsInitialized);
+        }
+
+        [Fact]
+        public void SearchEvaluatesTheQueryAndPages()
+        {
+            DigitalAssetManager dam = m_Server.NewManager();
+            string red = "(keywords_en:red OR titles_en:red)";
+            var results = new SearchResults();
+            Assert.Equal(3, dam.Search("(" + red + ")", SortOrder.TimeAdded, "", 1, 25, results));
+            Assert.Equal(new[] { "1006", "1001", "1007" }, Ids(results));
+
+            results = new SearchResults();
+            Assert.Equal(3, dam.Search(red, SortOrder.TimeAdded, "", 2, 1, results));
+            Assert.Equal(new[] { "1001" }, Ids(results));
+            ItemSingleVersionMetadata car = results[0][1];
+            Assert.Equal(2, results[0].Count);
+            Assert.Equal(AssetType.Vector, (AssetType)car["assetType"]);
+            Assert.Equal(17.0, (double)car["fileVersion"]);
+            Assert.Equal("Rotes Auto", ((MultiLanguageString)car["titles"]).GetLangString("de"));
+            Assert.IsType<Guid>(car["contentID"]);
+            Assert.False((bool)car["isPremium"]);
+            Assert.Equal(1, (int)car["userRating"]);
+
+            results = new SearchResults();
+            Assert.Equal(2, dam.Search(red + " AND NOT (keywords_en:car OR titles_en:car)", SortOrder.TimeAdded, "", 1, 25, results));
+            Assert.Equal(new[] { "1006", "1007" }, Ids(results));
+
+            results = new SearchResults();
+            Assert.Equal(2, dam.Search("(asset_type:vector OR asset_type:powerclip_frame OR asset_type:text_frame)", SortOrder.TopRated, "premium", 1, 25, results));
+            Assert.Equal(new[] { "1003", "1002" }, Ids(results));
+        }
+
+        [Fact]
+        public void SearchByAssetIDAndByUserAction()
+        {
+            DigitalAssetManager dam = m_Server.NewManager();
+            var results = new SearchResults();
+            Assert.True(dam.SearchByAssetID("1009", results));
+            Assert.Equal(2, (int)results[0][0]["numPages"]);
+            Assert.Equal(AssetType.Template, (AssetType)results[0][0]["assetType"]);
+            Assert.False(dam.SearchByAssetID("9999", results));
+            Assert.Single(results);
+
+            results = new SearchResults();
+            Assert.Equal(3, dam.SearchByUserAction(UserAction.Favorite, "", null, SortOrder.TimeAdded, "", 1, 25, results));
+            Assert.Equal(new[] { "1001", "1009", "1004" }, Ids(results));
+            Assert.All(results, item => Assert.True((bool)item[0]["isUserFavorite"]));
+
+            results = new SearchResults();
+            var filter = new List<Tuple<string, string>> { Tuple.Create("asset_type", "fill"), Tuple.Create("sub_type", "bitmap-tiles") };
+            Assert.Equal(1, dam.SearchByUserAction(UserAction.UpVote, "", filter, SortOrder.Hotness, "", 1, 25, results));
+            Assert.Equal(AssetSubType.BitmapTiles, (AssetSubType)results[0][0]["assetSubType"]);
+        }
+
+        [Fact]
+        public void DownloadReportsProgressAndLeavesNoFileWhenCancelledOrRefused()
+        {
+            DigitalAssetManager dam = m_Server.NewManager();
+            var results = new SearchResults();
+            dam.SearchByAssetID("1001", results);
+            string url = (string)results[0][1]["assetURL"];
+            string folder = Path.Combine(Path.GetTempPath(), "DamTests-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            var positions = new List<long>();
+            using (var callback = new IPMMessageCallback())
+            {
+                callback.SetOnDownloadProgressChangedCallback(pos => { positions.Add(pos); return true; });
+                dam.DownloadAsset(url, folder);
+                Assert.True(new FileInfo(Path.Combine(folder, "red_car.cdr")).Length > 16384);
+                Assert.True(positions.Count > 1);
+                Assert.Equal(100, positions.Last());
+
+                callback.SetOnDownloadProgressChangedCallback(pos => false);
+                Assert.False(dam.DownloadAssets(results[0][0]["assetURL"] + "|" + url, false, folder));
+                Assert.False(File.Exists(Path.Combine(folder, "red_car_v15.cdr")));
+
+                callback.SetOnDownloadProgressChangedCallback(pos => true);
+                string refreshed = dam.RefreshUrl(url);
+                Assert.NotEqual(url, refreshed);
+                Assert.True(dam.DownloadAssets(refreshed, false, folder));
+                File.Delete(Path.Combine(folder, "red_car.cdr"));
+                dam.DownloadAsset(url.Remove(url.IndexOf('?')) + "?sessionKey=stale", folder);
+                Assert.False(File.Exists(Path.Combine(folder, "red_car.cdr")));
+            }
+            Directory.Delete(folder, true);
+        }
+    }
+}
