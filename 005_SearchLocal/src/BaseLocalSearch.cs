@@ -120,7 +120,7 @@ namespace SearchLocal
             catch (Exception ex)
             {
                 // Index not reachable: what was found so far is kept.
-                Console.Error.WriteLine(ex.Message);
+                Cyrofen.Utilities.Logger.Log("BaseLocalSearch - " + ex.Message);
             }
 
             if (results.Count > 0 && !CancellationPending)
