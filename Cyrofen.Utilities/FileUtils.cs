@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net.Http;
+using System.Net;
 using System.Text;
 
 namespace Cyrofen.Utilities
@@ -11,7 +11,6 @@ namespace Cyrofen.Utilities
     {
         private static readonly Guid kShellLinkClsid = new Guid("00021401-0000-0000-C000-000000000046");
         private static readonly HashSet<string> s_DeleteOnShutdown = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
-        private static readonly HttpClient s_HttpClient = new HttpClient();
 
         /// <summary>
         /// True when the folder's entries can be listed.
@@ -185,16 +184,22 @@ namespace Cyrofen.Utilities
         {
             Directory.CreateDirectory(folder);
             string path = Path.Combine(folder, fileName);
-            using (HttpResponseMessage response = s_HttpClient.GetAsync(uri, HttpCompletionOption.ResponseHeadersRead).Result)
+            try
             {
-                DateTimeOffset? modified = response.Content.Headers.LastModified;
-                if (!response.IsSuccessStatusCode ||
-                    (File.Exists(path) && (modified == null || modified.Value.UtcDateTime <= File.GetLastWriteTimeUtc(path))))
-                    return;
-                using (FileStream file = File.Create(path))
+                using (HttpWebResponse response = (HttpWebResponse)WebRequest.Create(uri).GetResponse())
                 {
-                    response.Content.CopyToAsync(file).Wait();
+                    string modified = response.Headers[HttpResponseHeader.LastModified];
+                    if (File.Exists(path) && (modified == null || response.LastModified.ToUniversalTime() <= File.GetLastWriteTimeUtc(path)))
+                        return;
+                    using (Stream source = response.GetResponseStream())
+                    using (FileStream file = File.Create(path))
+                    {
+                        source.CopyTo(file);
+                    }
                 }
+            }
+            catch (WebException e) when (e.Status == WebExceptionStatus.ProtocolError)
+            {
             }
         }
     }

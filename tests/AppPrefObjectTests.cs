@@ -4,6 +4,7 @@ using Xunit;
 
 namespace Tests
 {
+    [Collection("Preferences")]
     public class AppPrefObjectTests
     {
         [Fact]

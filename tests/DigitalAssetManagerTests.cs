@@ -18,26 +18,11 @@ namespace Tests
     /// </summary>
     public sealed class ContentServer : IDisposable
     {
-        private readonly Process m_Server;
+        private readonly StandIn m_Server = new StandIn(StandIn.Script("content_server.py") + " --port {0}");
 
-        public ContentServer()
+        public string Url
         {
-            int port = FreePort();
-            string script = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "stubs", "content_server.py");
-            m_Server = Process.Start(new ProcessStartInfo("python3", "\"" + script + "\" --port " + port) { UseShellExecute = false, RedirectStandardOutput = true });
-            m_Server.StandardOutput.ReadLine(); // printed once it listens
-            Url = "http://127.0.0.1:" + port + "/";
-        }
-
-        public string Url { get; }
-
-        public static int FreePort()
-        {
-            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            return port;
+            get { return "http://127.0.0.1:" + m_Server.Port + "/"; }
         }
 
         /// <summary>
@@ -51,11 +36,11 @@ namespace Tests
 
         public void Dispose()
         {
-            m_Server.Kill();
-            m_Server.WaitForExit();
+            m_Server.Dispose();
         }
     }
 
+    [Collection("Preferences")]
     public class DigitalAssetManagerTests : IClassFixture<ContentServer>
     {
         private readonly ContentServer m_Server;
@@ -73,7 +58,7 @@ namespace Tests
         [Fact]
         public void CategoryTreeIsFetchedOnceAndKeptUntilResetCache()
         {
-            DigitalAssetManager offline = m_Server.NewManager("http://127.0.0.1:" + ContentServer.FreePort() + "/");
+            DigitalAssetManager offline = m_Server.NewManager("http://127.0.0.1:" + StandIn.FreePort() + "/");
             Assert.Empty(offline.MergedCategoryTree.SelectNodes("nodes/node"));
             Assert.False(offline.IsInitialized);
 

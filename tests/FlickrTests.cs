@@ -15,37 +15,17 @@ namespace Tests
     /// </summary>
     public sealed class FlickrStandIn : IDisposable
     {
-        private readonly Process m_Server;
+        private readonly StandIn m_Server;
 
         public FlickrStandIn(string apiKey)
         {
-            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-
-            string script = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "stubs", "flickr_server.py");
-            m_Server = Process.Start(new ProcessStartInfo("python3", "\"" + script + "\" --port " + port + " --api-key " + apiKey) { UseShellExecute = false });
-            Environment.SetEnvironmentVariable("XMLRPC_URL_OVERRIDE", "http://127.0.0.1:" + port + "/services/xmlrpc/");
-            for (int i = 0; i < 100; i++)
-            {
-                try
-                {
-                    using (new TcpClient("127.0.0.1", port))
-                        return;
-                }
-                catch (SocketException)
-                {
-                    Thread.Sleep(100);
-                }
-            }
-            throw new TimeoutException("flickr_server.py did not start");
+            m_Server = new StandIn(StandIn.Script("flickr_server.py") + " --port {0} --api-key " + apiKey);
+            Environment.SetEnvironmentVariable("XMLRPC_URL_OVERRIDE", "http://127.0.0.1:" + m_Server.Port + "/services/xmlrpc/");
         }
 
         public void Dispose()
         {
-            m_Server.Kill();
-            m_Server.WaitForExit();
+            m_Server.Dispose();
         }
     }
 

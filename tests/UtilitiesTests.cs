@@ -85,51 +85,28 @@ namespace Tests
         [Fact]
         public void DownloadsWhenMissingOrRemoteIsNewer()
         {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            string body = "v1";
-            DateTime modified = DateTime.UtcNow.AddDays(-1);
-            var http = new HttpListener();
-            http.Prefixes.Add("http://127.0.0.1:" + port + "/");
-            http.Start();
-            new Thread(() =>
+            // Python's file server sends each file's time as Last-Modified.
+            string served = Path.Combine(m_Folder, "served");
+            string remote = Path.Combine(served, "thumb.png");
+            Directory.CreateDirectory(served);
+            File.WriteAllText(remote, "v1");
+            File.SetLastWriteTimeUtc(remote, DateTime.UtcNow.AddDays(-1));
+            using (var server = new StandIn("-m http.server --bind 127.0.0.1 --directory \"" + served + "\" {0}"))
             {
-                while (http.IsListening)
-                {
-                    try
-                    {
-                        HttpListenerContext context = http.GetContext();
-                        byte[] bytes = Encoding.UTF8.GetBytes(body);
-                        context.Response.Headers[HttpResponseHeader.LastModified] = modified.ToString("R");
-                        context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-                        context.Response.Close();
-                    }
-                    catch (Exception)
-                    {
-                    }
-                }
-            }) { IsBackground = true }.Start();
-            try
-            {
-                var uri = new Uri("http://127.0.0.1:" + port + "/thumb.png");
+                var uri = new Uri("http://127.0.0.1:" + server.Port + "/thumb.png");
                 string folder = Path.Combine(m_Folder, "cache");
                 string file = Path.Combine(folder, "thumb.png");
                 FileUtils.DownloadFileIfNew(uri, folder, "thumb.png");
                 Assert.Equal("v1", File.ReadAllText(file));
 
-                body = "v2";
+                File.WriteAllText(remote, "v2");
+                File.SetLastWriteTimeUtc(remote, DateTime.UtcNow.AddDays(-1));
                 FileUtils.DownloadFileIfNew(uri, folder, "thumb.png");
                 Assert.Equal("v1", File.ReadAllText(file));
 
-                modified = DateTime.UtcNow.AddDays(1);
+                File.SetLastWriteTimeUtc(remote, DateTime.UtcNow.AddDays(1));
                 FileUtils.DownloadFileIfNew(uri, folder, "thumb.png");
                 Assert.Equal("v2", File.ReadAllText(file));
-            }
-            finally
-            {
-                http.Close();
             }
         }
     }

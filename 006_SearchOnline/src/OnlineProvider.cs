@@ -108,7 +108,7 @@ namespace SearchOnline
                     m_SignInController = value;
                     var notifyPropertyChanged = (System.ComponentModel.INotifyPropertyChanged)m_SignInController;
                     if (notifyPropertyChanged != null) {
-                        notifyPropertyChanged.PropertyChanged -= SubscriptionChanged;
+                        notifyPropertyChanged.PropertyChanged += SubscriptionChanged;
                     }
                     DigitalAssetManager = new DigitalAssetManager();
                     m_IsAvailable = null;
