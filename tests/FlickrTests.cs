@@ -1,9 +1,4 @@
 using System;
-using System.Diagnostics;
-using System.IO;
-using System.Net;
-using System.Net.Sockets;
-using System.Threading;
 using SearchFlickr;
 using Xunit;
 
