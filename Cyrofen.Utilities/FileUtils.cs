@@ -177,8 +177,8 @@ namespace Cyrofen.Utilities
 
         /// <summary>
         /// Downloads the address into folder\fileName (the folder is created) when the file is
-        /// missing or the server's Last-Modified is later than the file's; a failed request
-        /// writes nothing.
+        /// missing or the server's Last-Modified is later than the file's; a failed request or
+        /// connection, or a download that breaks off, writes nothing.
         /// </summary>
         public static void DownloadFileIfNew(Uri uri, string folder, string fileName)
         {
@@ -191,14 +191,18 @@ namespace Cyrofen.Utilities
                     string modified = response.Headers[HttpResponseHeader.LastModified];
                     if (File.Exists(path) && (modified == null || response.LastModified.ToUniversalTime() <= File.GetLastWriteTimeUtc(path)))
                         return;
+                    // Read whole before the file is touched: a download that breaks off (an error, or
+                    // fewer bytes than announced) leaves the file as it was.
                     using (Stream source = response.GetResponseStream())
-                    using (FileStream file = File.Create(path))
+                    using (MemoryStream content = new MemoryStream())
                     {
-                        source.CopyTo(file);
+                        source.CopyTo(content);
+                        if (response.ContentLength < 0 || content.Length == response.ContentLength)
+                            File.WriteAllBytes(path, content.ToArray());
                     }
                 }
             }
-            catch (WebException e) when (e.Status == WebExceptionStatus.ProtocolError)
+            catch (Exception e) when (e is WebException || e is IOException)
             {
             }
         }

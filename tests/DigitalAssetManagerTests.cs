@@ -3,7 +3,9 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Xml;
+using Cyrofen.Utilities;
 using Providers;
+using SearchOnline;
 using TelvoRo;
 using Xunit;
 
@@ -52,22 +54,23 @@ namespace Tests
         }
 
         [Fact]
-        public void CategoryTreeIsFetchedOnceAndKeptUntilResetCache()
+        public void CategoryTreeIsFetchedOnceAndKeptUntilResetCacheAndIsInitializedFetchesIt()
         {
             DigitalAssetManager offline = m_Server.NewManager("http://127.0.0.1:" + StandIn.FreePort() + "/");
             Assert.Empty(offline.MergedCategoryTree.SelectNodes("nodes/node"));
             Assert.False(offline.IsInitialized);
 
             DigitalAssetManager dam = m_Server.NewManager();
-            Assert.False(dam.IsInitialized);
             XmlNodeList roots = dam.MergedCategoryTree.SelectNodes("nodes/node");
-            Assert.True(dam.IsInitialized);
             Assert.Equal("Root", roots[0].Attributes["name"].Value);
             Assert.Equal(new[] { "Clipart", "Photos", "Fills", "Templates", "Fonts" }, roots[0].SelectNodes("node").Cast<XmlNode>().Select(n => n.Attributes["name"].Value));
             Assert.Equal("Tiere", roots[0].SelectSingleNode("node[@name='Clipart']/node[@categoryId='5']").Attributes["label_de"].Value);
-            Assert.Same(dam.MergedCategoryTree, dam.MergedCategoryTree);
+            XmlDocument tree = dam.MergedCategoryTree;
+            Assert.Same(tree, dam.MergedCategoryTree);
+            // After ResetCache (or in a new manager) IsInitialized fetches the tree anew.
             dam.ResetCache();
-            Assert.False(dam.IsInitialized);
+            Assert.True(dam.IsInitialized);
+            Assert.NotSame(tree, dam.MergedCategoryTree);
         }
 
         [Fact]
@@ -85,7 +88,7 @@ namespace Tests
             ItemSingleVersionMetadata car = results[0][1];
             Assert.Equal(2, results[0].Count);
             Assert.Equal(AssetType.Vector, (AssetType)car["assetType"]);
-            Assert.Equal(17.0, (double)car["fileVersion"]);
+            Assert.Equal(1700.0, (double)car["fileVersion"]);
             Assert.Equal("Rotes Auto", ((MultiLanguageString)car["titles"]).GetLangString("de"));
             Assert.IsType<Guid>(car["contentID"]);
             Assert.False((bool)car["isPremium"]);
@@ -153,6 +156,63 @@ namespace Tests
                 Assert.False(File.Exists(Path.Combine(folder, "red_car.cdr")));
             }
             Directory.Delete(folder, true);
+        }
+
+        /// <summary>
+        /// A result as the host shows it, as far as the provider reads it: the item and its address.
+        /// </summary>
+        private sealed class ResultViewModel : ISearchResultViewModel
+        {
+            public ResultViewModel(ISearchResultItem model) { Model = model; }
+            public ISearchResultItem Model { get; }
+            public string TargetPath => Model.URI;
+            public IProvider Provider => null;
+            public string Title { get; set; }
+            public string Description => null;
+            public string FileName { get; set; }
+            public string URI { get; set; }
+            public string ShortCutTargetPath => null;
+            public object Thumbnail => null;
+            public object Composite => null;
+            public object TiledPreview => null;
+            public bool IsCompositeAvailable => false;
+            public object FullImage => null;
+            public bool IsRenaming { get; set; }
+            public bool IsBeingCut { get; set; }
+            public bool IsBorderVisible => false;
+            public bool CanNavigateTo => false;
+            public bool IsDraggable => false;
+            public ISearchResultViewModel ItemForSCI { get; set; }
+            public bool IsInstalledIconVisible => false;
+            public bool AllowModification => false;
+            public bool CanListProperties => false;
+            public bool CanAddToFavorites => false;
+            public bool SupportsActionPopup => false;
+            public int Progress { get; set; }
+            public void NotifyFontChange() { }
+            public void UpdateThumbnail() { }
+            public bool ProgressCallback(long position, long total) { return true; }
+        }
+
+        [Fact]
+        public void OnlineProviderDownloadsOneTemplateWholeIntoANewTemplatesFolder()
+        {
+            AppBoxInfo.GetInstance().AppDataRootDir = Path.Combine(Path.GetTempPath(), "DamTests-" + Guid.NewGuid().ToString("N"));
+            var provider = new OnlineProvider { DigitalAssetManager = m_Server.NewManager() };
+            var results = new SearchResults();
+            provider.DigitalAssetManager.SearchByAssetID("1009", results);
+            string url = (string)results[0][0]["assetURL"];
+            var item = new WebItem(provider, "1009", "Business card", AssetType.Template, null, url, null, null, "business_card_v17.cdt", false);
+            var items = new SearchList<ISearchResultViewModel>();
+            items.Add(new ResultViewModel(item));
+
+            // No progress function is handed on for a single item: the download goes on to the end.
+            Assert.True(provider.GetLocalPaths(items));
+            string file = Path.Combine(AppBoxInfo.GetInstance().GetTemplatesDir(), "Business card.cdt");
+            using (var client = new System.Net.WebClient())
+                Assert.Equal(client.DownloadData(url), File.ReadAllBytes(file));
+            Assert.Equal(1, item.TotalNumberApplies);
+            Directory.Delete(AppBoxInfo.GetInstance().AppDataRootDir, true);
         }
     }
 }

@@ -83,7 +83,7 @@ namespace Tests
         }
 
         [Fact]
-        public void DownloadsWhenMissingOrRemoteIsNewer()
+        public void DownloadsWhenMissingOrRemoteIsNewerAndNothingWhenRefused()
         {
             // Python's file server sends each file's time as Last-Modified.
             string served = Path.Combine(m_Folder, "served");
@@ -91,10 +91,10 @@ namespace Tests
             Directory.CreateDirectory(served);
             File.WriteAllText(remote, "v1");
             File.SetLastWriteTimeUtc(remote, DateTime.UtcNow.AddDays(-1));
+            string folder = Path.Combine(m_Folder, "cache");
             using (var server = new StandIn("-m http.server --bind 127.0.0.1 --directory \"" + served + "\" {0}"))
             {
                 var uri = new Uri("http://127.0.0.1:" + server.Port + "/thumb.png");
-                string folder = Path.Combine(m_Folder, "cache");
                 string file = Path.Combine(folder, "thumb.png");
                 FileUtils.DownloadFileIfNew(uri, folder, "thumb.png");
                 Assert.Equal("v1", File.ReadAllText(file));
@@ -108,6 +108,9 @@ namespace Tests
                 FileUtils.DownloadFileIfNew(uri, folder, "thumb.png");
                 Assert.Equal("v2", File.ReadAllText(file));
             }
+            // Nothing listens there now: nothing is written, and nothing is thrown.
+            FileUtils.DownloadFileIfNew(new Uri("http://127.0.0.1:" + StandIn.FreePort() + "/thumb.png"), folder, "other.png");
+            Assert.False(File.Exists(Path.Combine(folder, "other.png")));
         }
     }
 }

@@ -184,7 +184,7 @@ namespace SearchOnline
                 if (ValidateDownload(downloadFilePath)) {
                     return downloadFilePath;
                 }
-                Func<long, bool> progressDelegate = ( pos) => { return progressCallback(pos, 100); };
+                Func<long, bool> progressDelegate = ( pos) => { return progressCallback == null || progressCallback(pos, 100); };
                 if (ipmMessageCallback == null) ipmMessageCallback = new IPMMessageCallback();
                 ipmMessageCallback.SetOnDownloadProgressChangedCallback(progressDelegate);
                 DigitalAssetManager.DownloadAsset(item.TargetPath, downloadFolder);
@@ -559,21 +559,21 @@ namespace SearchOnline
         private Task CreateThumbnailUpdateTask() {
             return Task.Factory.StartNew(() =>
             {
-                try
-                {
-                    while (true) {
-                        if (m_CancellationTokenSource.Token.IsCancellationRequested) {
-                            break;
-                        }
+                while (true) {
+                    if (m_CancellationTokenSource.Token.IsCancellationRequested) {
+                        break;
+                    }
 
-                        var thumbnail = m_ThumbnailQueue.Take();
+                    var thumbnail = m_ThumbnailQueue.Take();
+                    try
+                    {
                         var myUri = new Uri(thumbnail.Item1);
                         var path = System.IO.Path.GetDirectoryName(thumbnail.Item2);
                         var fileName = System.IO.Path.GetFileName(thumbnail.Item2);
                         FileUtils.DownloadFileIfNew(myUri, path, fileName);
                     }
-                }
-                catch (Exception) {
+                    catch (Exception) {
+                    }
                 }
 
             }, m_CancellationTokenSource.Token);

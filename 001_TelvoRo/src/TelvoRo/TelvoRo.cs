@@ -202,11 +202,12 @@ namespace TelvoRo
         }
 
         /// <summary>
-        /// True once the category tree has been fetched from the service.
+        /// True once the category tree is cached; reading it fetches the tree when it is not, so an
+        /// asset manager that can reach the service is initialized, also after ResetCache.
         /// </summary>
         public bool IsInitialized
         {
-            get { return this.m_MergedCategoryTree != null; }
+            get { return this.MergedCategoryTree.DocumentElement != null; }
         }
 
         /// <summary>
@@ -371,8 +372,9 @@ namespace TelvoRo
         }
 
         /// <summary>
-        /// Writes the file into folder under the name of the URL's path, reporting the percentage done
-        /// to IPMMessageCallback after each block. A failed or cancelled download leaves no file.
+        /// Writes the file into folder (created when missing) under the name of the URL's path,
+        /// reporting the percentage done to IPMMessageCallback after each block. A failed or
+        /// cancelled download leaves no file.
         /// </summary>
         private static bool Download(string url, string folder)
         {
@@ -380,6 +382,7 @@ namespace TelvoRo
             string path = Path.Combine(folder, Path.GetFileName(index > -1 ? url.Remove(index) : url));
             try
             {
+                Directory.CreateDirectory(folder);
                 using (WebResponse response = WebRequest.Create(url).GetResponse())
                 using (Stream source = response.GetResponseStream())
                 using (FileStream target = File.Create(path))
