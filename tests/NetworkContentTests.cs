@@ -37,7 +37,7 @@ namespace Tests
                     INSERT INTO files VALUES (1, 'cat.cdr', 3, 0, NULL, 1), (2, 'dog.cdr', 3, 0, NULL, 1), (3, 'tree.cdr', 2, 0, NULL, 1),
                                              (4, 'card.cdt', 4, 1, 0, 1), (5, 'flyer.cdt', 4, 1, 0, 0);
                     INSERT INTO keywords VALUES (1, 'EN', 'cat'), (1, 'EN', 'animal'), (1, 'EN', 'pet'), (1, 'DE', 'Katze'),
-                        (2, 'EN', 'dog'), (2, 'EN', 'animal'), (2, 'EN', 'pet'), (3, 'EN', 'tree'), (4, 'EN', 'business card'),
+                        (2, 'EN', 'dog'), (2, 'EN', 'animal'), (2, 'EN', 'pet'), (3, 'EN', 'tree'), (3, 'DE', 'Äste'), (4, 'EN', 'business card'),
                         (5, 'EN', 'flyer'), (5, 'EN', 'pet');
                     INSERT INTO template_categories VALUES (4, 0, 'EN', 'Business Card'), (4, 0, 'DE', 'Visitenkarte'),
                         (5, 0, 'EN', 'Flyer'), (4, 1, 'EN', 'Retail'), (5, 1, 'EN', 'Retail');";
@@ -72,8 +72,10 @@ namespace Tests
             Assert.Equal(5, Rows(db, db.BeginBrowseByFolder(null)).Split(' ').Length);
             Assert.Equal("", Rows(db, db.BeginBrowseByFolder(db.GetSearchFolderID(root + S + "Missing", false))));
 
-            // one keyword: any language, ignoring case, * as wildcard, within a folder
+            // one keyword: any language, ignoring case (also outside ASCII), * as wildcard, within a folder; a stray ) leaves no condition
             Assert.Equal("cat.cdr:Clipart:-", Rows(db, db.SearchBySingleKeyword("katze", null)));
+            Assert.Equal("tree.cdr:Clipart:-", Rows(db, db.SearchBySingleKeyword("äste", null)));
+            Assert.Equal(Rows(db, db.BeginBrowseByFolder(null)), Rows(db, db.SearchBySingleKeyword(")", null)));
             Assert.Equal("cat.cdr:Clipart:- dog.cdr:Clipart:-", Rows(db, db.SearchBySingleKeyword("ani*", animals)));
             Assert.Equal("", Rows(db, db.SearchBySingleKeyword("ani*", db.GetSearchFolderID(root, false))));
             Assert.Equal("", Rows(db, db.SearchBySingleKeyword("an%", null)));

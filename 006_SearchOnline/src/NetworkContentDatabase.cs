@@ -179,7 +179,8 @@ namespace SearchOnline
         }
 
         /// <summary>
-        /// Files whose keywords (any language, ignoring case) satisfy the search tokens: terms, quoted phrases,
+        /// Files whose keywords (any language; keyword and token compared as .NET lowers them, so case is ignored
+        /// for every letter) satisfy the search tokens: terms, quoted phrases,
         /// AND, OR, NOT, parentheses; adjacent terms are ANDed and * matches any text. Optionally limited to a
         /// folder, a template type and a template industry.
         /// </summary>
@@ -226,14 +227,14 @@ namespace SearchOnline
                     string name = "$k" + args.Count;
                     args.Add(name);
                     args.Add(token.Replace("\"", "").Replace("\\", "\\\\").Replace("%", "\\%").Replace("_", "\\_").Replace('*', '%'));
-                    sql.Append("f.id IN (SELECT file_id FROM keywords WHERE keyword LIKE ").Append(name).Append(" ESCAPE '\\')");
+                    sql.Append("f.id IN (SELECT file_id FROM keywords WHERE net_lower(keyword) LIKE net_lower(").Append(name).Append(") ESCAPE '\\')");
                     bOperand = true;
                 }
                 op = null;
                 bNot = false;
             }
-            // an open parenthesis with nothing after it stands for true
-            if (!bOperand && depth > 0)
+            // no term, or an open parenthesis with nothing after it, stands for true
+            if (!bOperand)
                 sql.Append('1');
             sql.Append(')', depth);
             return BeginFileSearch(sql.ToString(), folderID, type, industry, args);
@@ -294,11 +295,13 @@ namespace SearchOnline
 
         /// <summary>
         /// Runs sql on a new read-only connection that closes with the reader; args are name, value pairs.
+        /// The connection has net_lower(text), the text lowered by .NET (SQLite's LIKE and lower fold ASCII only).
         /// </summary>
         private DbDataReader Query(string sql, params object[] args)
         {
             var connection = new SqliteConnection(new SqliteConnectionStringBuilder { DataSource = DatabaseLocation, Mode = SqliteOpenMode.ReadOnly }.ToString());
             connection.Open();
+            connection.CreateFunction("net_lower", (string text) => text.ToLower());
             SqliteCommand command = connection.CreateCommand();
             command.CommandText = sql;
             for (int i = 0; i < args.Length; i += 2)
