@@ -10,7 +10,7 @@ namespace Cyrofen.Utilities
     /// </summary>
     public class AppBoxInfo
     {
-        private static readonly AppBoxInfo s_Instance = new AppBoxInfo();
+        private static readonly AppBoxInfo _Instance = new AppBoxInfo();
 
         private AppBoxInfo()
         {
@@ -20,7 +20,7 @@ namespace Cyrofen.Utilities
 
         public static AppBoxInfo GetInstance()
         {
-            return s_Instance;
+            return _Instance;
         }
 
         /// <summary>

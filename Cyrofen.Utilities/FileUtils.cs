@@ -10,7 +10,7 @@ namespace Cyrofen.Utilities
     public static class FileUtils
     {
         private static readonly Guid kShellLinkClsid = new Guid("00021401-0000-0000-C000-000000000046");
-        private static readonly HashSet<string> s_DeleteOnShutdown = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+        private static readonly HashSet<string> m_DeleteOnShutdown = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
 
         /// <summary>
         /// True when the folder's entries can be listed.
@@ -57,27 +57,27 @@ namespace Cyrofen.Utilities
                 byte[] basePath = Encoding.Default.GetBytes(target + "\0");
                 const int kInfoHeaderSize = 0x1C, kVolumeIdSize = 0x11;
                 int infoSize = kInfoHeaderSize + kVolumeIdSize + basePath.Length + 1;
-                using (var w = new BinaryWriter(File.Create(linkPath)))
+                using (var writer = new BinaryWriter(File.Create(linkPath)))
                 {
                     // Header: size, CLSID, flags (HasLinkInfo), attributes, zero times/size/icon, SW_SHOWNORMAL, zero hot key and reserved.
-                    w.Write(0x4C);
-                    w.Write(kShellLinkClsid.ToByteArray());
-                    w.Write(0x2);
-                    w.Write(Directory.Exists(target) ? 0x10 : 0);
-                    w.Write(new byte[32]);
-                    w.Write(1);
-                    w.Write(new byte[12]);
+                    writer.Write(0x4C);
+                    writer.Write(kShellLinkClsid.ToByteArray());
+                    writer.Write(0x2);
+                    writer.Write(Directory.Exists(target) ? 0x10 : 0);
+                    writer.Write(new byte[32]);
+                    writer.Write(1);
+                    writer.Write(new byte[12]);
                     // LinkInfo: sizes, flags (VolumeIDAndLocalBasePath), offsets of VolumeID, base path, no network link, suffix.
                     foreach (int value in new[] { infoSize, kInfoHeaderSize, 1, kInfoHeaderSize, kInfoHeaderSize + kVolumeIdSize, 0, infoSize - 1 })
-                        w.Write(value);
+                        writer.Write(value);
                     // VolumeID: size, fixed drive, no serial, label offset, empty label.
                     foreach (int value in new[] { kVolumeIdSize, 3, 0, 0x10 })
-                        w.Write(value);
-                    w.Write((byte)0);
-                    w.Write(basePath);
-                    w.Write((byte)0);
+                        writer.Write(value);
+                    writer.Write((byte)0);
+                    writer.Write(basePath);
+                    writer.Write((byte)0);
                     // Terminal block of the extra data.
-                    w.Write(0);
+                    writer.Write(0);
                 }
                 return true;
             }
@@ -97,18 +97,18 @@ namespace Cyrofen.Utilities
             {
                 if (!string.Equals(Path.GetExtension(path), ".lnk", StringComparison.OrdinalIgnoreCase))
                     return null;
-                byte[] b = File.ReadAllBytes(path);
-                if (BitConverter.ToInt32(b, 0) != 0x4C)
+                byte[] bytes = File.ReadAllBytes(path);
+                if (BitConverter.ToInt32(bytes, 0) != 0x4C)
                     return null;
-                int flags = BitConverter.ToInt32(b, 0x14);
+                int flags = BitConverter.ToInt32(bytes, 0x14);
                 // LinkInfo follows the header and, when present, the ID list with its size field.
-                int info = 0x4C + ((flags & 0x1) != 0 ? 2 + BitConverter.ToUInt16(b, 0x4C) : 0);
-                if ((flags & 0x2) == 0 || (BitConverter.ToInt32(b, info + 8) & 0x1) == 0)
+                int info = 0x4C + ((flags & 0x1) != 0 ? 2 + BitConverter.ToUInt16(bytes, 0x4C) : 0);
+                if ((flags & 0x2) == 0 || (BitConverter.ToInt32(bytes, info + 8) & 0x1) == 0)
                     return null;
                 // Headers of 0x24 bytes and more carry Unicode copies of base path and suffix.
-                if (BitConverter.ToInt32(b, info + 4) >= 0x24)
-                    return ReadString(b, info + BitConverter.ToInt32(b, info + 28), Encoding.Unicode) + ReadString(b, info + BitConverter.ToInt32(b, info + 32), Encoding.Unicode);
-                return ReadString(b, info + BitConverter.ToInt32(b, info + 16), Encoding.Default) + ReadString(b, info + BitConverter.ToInt32(b, info + 24), Encoding.Default);
+                if (BitConverter.ToInt32(bytes, info + 4) >= 0x24)
+                    return ReadString(bytes, info + BitConverter.ToInt32(bytes, info + 28), Encoding.Unicode) + ReadString(bytes, info + BitConverter.ToInt32(bytes, info + 32), Encoding.Unicode);
+                return ReadString(bytes, info + BitConverter.ToInt32(bytes, info + 16), Encoding.Default) + ReadString(bytes, info + BitConverter.ToInt32(bytes, info + 24), Encoding.Default);
             }
             catch (Exception)
             {
@@ -116,13 +116,13 @@ namespace Cyrofen.Utilities
             }
         }
 
-        private static string ReadString(byte[] b, int start, Encoding encoding)
+        private static string ReadString(byte[] bytes, int start, Encoding encoding)
         {
             int step = encoding == Encoding.Unicode ? 2 : 1;
             int end = start;
-            while (b[end] != 0 || (step == 2 && b[end + 1] != 0))
+            while (bytes[end] != 0 || (step == 2 && bytes[end + 1] != 0))
                 end += step;
-            return encoding.GetString(b, start, end - start);
+            return encoding.GetString(bytes, start, end - start);
         }
 
         /// <summary>
@@ -150,19 +150,19 @@ namespace Cyrofen.Utilities
         /// </summary>
         public static void AddToDeleteOnShutdownList(string path)
         {
-            lock (s_DeleteOnShutdown)
+            lock (m_DeleteOnShutdown)
             {
-                if (s_DeleteOnShutdown.Count == 0)
+                if (m_DeleteOnShutdown.Count == 0)
                     AppDomain.CurrentDomain.ProcessExit += (sender, e) => DeleteOnShutdown();
-                s_DeleteOnShutdown.Add(path);
+                m_DeleteOnShutdown.Add(path);
             }
         }
 
         private static void DeleteOnShutdown()
         {
-            lock (s_DeleteOnShutdown)
+            lock (m_DeleteOnShutdown)
             {
-                foreach (string path in s_DeleteOnShutdown)
+                foreach (string path in m_DeleteOnShutdown)
                 {
                     try
                     {

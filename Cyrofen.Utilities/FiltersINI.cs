@@ -11,14 +11,14 @@ namespace Cyrofen.Utilities
     public static class FiltersINI
     {
         // CodeBase rather than Location, so a shadow-copied library still finds the file it shipped with.
-        private static readonly Dictionary<string, List<string>> s_Sections =
+        private static readonly Dictionary<string, List<string>> m_Sections =
             Read(Path.Combine(Path.GetDirectoryName(new Uri(typeof(FiltersINI).Assembly.CodeBase).LocalPath), "Filters.ini"));
 
-        public static List<string> BitmapFormats => s_Sections["Bitmap"];
+        public static List<string> BitmapFormats => m_Sections["Bitmap"];
 
-        public static List<string> VectorFormats => s_Sections["Vector"];
+        public static List<string> VectorFormats => m_Sections["Vector"];
 
-        public static List<string> FontFormats => s_Sections["Font"];
+        public static List<string> FontFormats => m_Sections["Font"];
 
         private static Dictionary<string, List<string>> Read(string path)
         {

@@ -8,7 +8,7 @@ namespace Cyrofen.Utilities
     /// </summary>
     public class InternetMonitor
     {
-        private static readonly InternetMonitor s_Instance = new InternetMonitor();
+        private static readonly InternetMonitor _Instance = new InternetMonitor();
 
         private InternetMonitor()
         {
@@ -16,7 +16,7 @@ namespace Cyrofen.Utilities
 
         public static InternetMonitor GetInstance()
         {
-            return s_Instance;
+            return _Instance;
         }
 
         /// <summary>

@@ -11,23 +11,23 @@ namespace Cyrofen.Utilities
     /// </summary>
     public static class Logger
     {
-        private static readonly object s_Lock = new object();
-        private static readonly string s_LogPath = Path.Combine(Path.GetTempPath(), "Cyrofen.Providers.log");
+        private static readonly object m_Lock = new object();
+        private static readonly string m_LogPath = Path.Combine(Path.GetTempPath(), "Cyrofen.Providers.log");
 
         /// <summary>
         /// Per thread, because a start and its end are logged by the same thread around one call.
         /// </summary>
         [ThreadStatic]
-        private static Stopwatch t_Watch;
+        private static Stopwatch m_Watch;
 
         public static void Log(string text)
         {
             string line = string.Format("{0:yyyy-MM-dd HH:mm:ss.fff} [{1}] {2}{3}", DateTime.Now, Thread.CurrentThread.ManagedThreadId, text, Environment.NewLine);
-            lock (s_Lock)
+            lock (m_Lock)
             {
                 try
                 {
-                    File.AppendAllText(s_LogPath, line);
+                    File.AppendAllText(m_LogPath, line);
                 }
                 catch (IOException)
                 {
@@ -38,7 +38,7 @@ namespace Cyrofen.Utilities
 
         public static void LogStartTime(string text)
         {
-            t_Watch = Stopwatch.StartNew();
+            m_Watch = Stopwatch.StartNew();
             Log(text);
         }
 
@@ -47,7 +47,7 @@ namespace Cyrofen.Utilities
         /// </summary>
         public static void LogEndTime(string text)
         {
-            Log(t_Watch == null ? text : string.Format("{0} ({1} ms)", text, t_Watch.ElapsedMilliseconds));
+            Log(m_Watch == null ? text : string.Format("{0} ({1} ms)", text, m_Watch.ElapsedMilliseconds));
         }
     }
 }

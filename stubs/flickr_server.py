@@ -89,12 +89,10 @@ def main():
     def search(params):
         check_key(params)
         words = str(params.get("text", "")).lower().split()
-        tags = [t.strip().lower() for t in str(params.get("tags", "")).split(",") if t.strip()]
         licenses = [int(x) for x in str(params.get("license", "")).split(",") if x.strip()]
         extras = [x.strip() for x in str(params.get("extras", "")).split(",")]
         found = [p for p in PHOTOS
                  if set(words) <= set((p[3] + " " + p[4]).lower().split())
-                 and (not tags or set(tags) & set(p[4].split()))
                  and (not licenses or p[5] in licenses)]
         page = max(int(params.get("page", 1) or 1), 1)
         per_page = int(params.get("per_page", 100) or 100)

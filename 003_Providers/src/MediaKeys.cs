@@ -48,8 +48,8 @@ namespace Providers
                                 }
                                 else
                                 {
-                                    // A subkey with this exact name is still stored under its own
-                                    // name when its label is missing or already taken.
+                                    // A subkey with this name, compared ignoring case, is still stored
+                                    // under that name when its label is missing or already taken.
                                     if (String.Compare(keyName, lookFor, true) == 0 && !KeyMap.ContainsKey(lookFor))
                                     {
                                         KeyMap.Add(lookFor, path);

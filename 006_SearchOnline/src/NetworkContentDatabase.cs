@@ -23,7 +23,7 @@ namespace SearchOnline
         /// <summary>
         /// Name of the database file in the content root.
         /// </summary>
-        public const string kDatabaseFileName = "NetworkContent.db";
+        private const string kDatabaseFileName = "NetworkContent.db";
 
         private const string kFileQuery = "SELECT f.id, f.name, f.folder_id, f.asset_type_idx, f.subtype_idx FROM files f WHERE ({0})" +
             " AND ($folder IS NULL OR f.folder_id = $folder)" +

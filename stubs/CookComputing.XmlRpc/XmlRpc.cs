@@ -29,7 +29,7 @@ namespace CookComputing.XmlRpc
     }
 
     /// <summary>
-    /// XML-RPC name of a proxy method; with StructParams its parameters go as the members of one struct.
+    /// XML-RPC name of a proxy method. Its parameters go as the members of one struct: the callers all set StructParams.
     /// </summary>
     [AttributeUsage(AttributeTargets.Method)]
     public class XmlRpcMethodAttribute : Attribute
@@ -67,14 +67,9 @@ namespace CookComputing.XmlRpc
     [Serializable]
     public class XmlRpcFaultException : XmlRpcException
     {
-        public XmlRpcFaultException(int faultCode, string faultString) : base(faultString)
+        public XmlRpcFaultException(string faultString) : base(faultString)
         {
-            FaultCode = faultCode;
-            FaultString = faultString;
         }
-
-        public int FaultCode { get; private set; }
-        public string FaultString { get; private set; }
     }
 
     /// <summary>
@@ -116,19 +111,10 @@ namespace CookComputing.XmlRpc
                 XmlRpcMethodAttribute attr = (XmlRpcMethodAttribute)Attribute.GetCustomAttribute(method, typeof(XmlRpcMethodAttribute));
                 StringBuilder request = new StringBuilder("<?xml version=\"1.0\"?><methodCall><methodName>" + attr.Method + "</methodName><params>");
                 ParameterInfo[] parameters = method.GetParameters();
-                if (attr.StructParams)
-                {
-                    request.Append("<param><value><struct>");
-                    for (int i = 0; i < args.Length; i++)
-                        request.Append("<member><name>" + parameters[i].Name + "</name>" + Value(args[i]) + "</member>");
-                    request.Append("</struct></value></param>");
-                }
-                else
-                {
-                    foreach (object arg in args)
-                        request.Append("<param>" + Value(arg) + "</param>");
-                }
-                request.Append("</params></methodCall>");
+                request.Append("<param><value><struct>");
+                for (int i = 0; i < args.Length; i++)
+                    request.Append("<member><name>" + parameters[i].Name + "</name>" + Value(args[i]) + "</member>");
+                request.Append("</struct></value></param></params></methodCall>");
 
                 string reply;
                 using (WebClient web = new WebClient())
@@ -149,7 +135,7 @@ namespace CookComputing.XmlRpc
                 }
                 XmlNode fault = doc.SelectSingleNode("/methodResponse/fault/value/struct");
                 if (fault != null)
-                    throw new XmlRpcFaultException(Convert.ToInt32(Member(fault, "faultCode")), Convert.ToString(Member(fault, "faultString")));
+                    throw new XmlRpcFaultException(Convert.ToString(Member(fault, "faultString")));
                 XmlNode value = doc.SelectSingleNode("/methodResponse/params/param/value");
                 if (value == null)
                     throw new XmlRpcException("The reply holds neither a value nor a fault.");

@@ -4,7 +4,8 @@ using System.Linq;
 namespace TelvoRo
 {
     /// <summary>
-    /// Builds the online query text from search tokens and folders (grammar: the team's QUERY.md).
+    /// Builds the online query text from search tokens and folders: field:value terms joined by AND,
+    /// OR, NOT and parentheses, as the content service evaluates them.
     /// </summary>
     public class SearchCriteriaBuilder
     {

@@ -410,8 +410,7 @@ namespace TelvoRo
         }
 
         /// <summary>
-        /// Only drops the reference to the merged category tree. The native asset manager is reset
-        /// separately through UnInit.
+        /// Only drops the reference to the merged category tree, the one thing an asset manager holds.
         /// </summary>
         protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
         {
@@ -498,7 +497,7 @@ namespace TelvoRo
     public class IPMMessageCallback : IDisposable
     {
         // The messaging system delivers download progress to the callback registered last.
-        private static IPMMessageCallback s_Registered;
+        private static IPMMessageCallback m_Registered;
         private Func<long, bool> m_OnDownloadProgressChanged;
 
         /// <summary>
@@ -506,7 +505,7 @@ namespace TelvoRo
         /// </summary>
         public IPMMessageCallback()
         {
-            s_Registered = this;
+            m_Registered = this;
         }
 
         public void SetOnDownloadProgressChangedCallback(Func<long, bool> callback)
@@ -519,7 +518,7 @@ namespace TelvoRo
         /// </summary>
         internal static bool ReportDownloadProgress(long position)
         {
-            Func<long, bool> callback = s_Registered?.m_OnDownloadProgressChanged;
+            Func<long, bool> callback = m_Registered?.m_OnDownloadProgressChanged;
             return callback == null || callback(position);
         }
 
@@ -528,16 +527,16 @@ namespace TelvoRo
         /// </summary>
         private void DestroyCallbackWrapper()
         {
-            if (s_Registered == this)
+            if (m_Registered == this)
             {
-                s_Registered = null;
+                m_Registered = null;
             }
             this.m_OnDownloadProgressChanged = null;
         }
 
         public static void Init()
         {
-            s_Registered = null;
+            m_Registered = null;
         }
 
         [HandleProcessCorruptedStateExceptions]
