@@ -101,6 +101,27 @@ namespace Tests
         }
 
         [Fact]
+        public void CanAddSearchResultFollowsTheTemplateCategory()
+        {
+            string folder = TelvoRoTests.NewFolder();
+            try
+            {
+                string flyer = TelvoRoTests.MakeZip(folder, "a.cdt", "<metadata><Template_Type>Flyer</Template_Type><Template_Industry>Food</Template_Industry></metadata>");
+                string brochure = TelvoRoTests.MakeZip(folder, "b.cdt", "<metadata><Template_Type>Brochure</Template_Type><Template_Industry>Food</Template_Industry></metadata>");
+                string ikey;
+                var search = new LocalSearchProbe(AssetType.Template);
+                search.TemplateType = "flyer";
+                search.TemplateIndustry = "FOOD";
+                Assert.True(search.CanAdd(flyer, out ikey));
+                Assert.False(search.CanAdd(brochure, out ikey));
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
+        }
+
+        [Fact]
         public void UpdateUIHandsOverByBufferAndStopsAtTheLimit()
         {
             var search = new LocalSearchProbe();

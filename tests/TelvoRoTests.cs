@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Imaging;
 using System.IO;
 using System.IO.Compression;
 using TelvoRo;
@@ -9,7 +11,7 @@ namespace Tests
 {
     public class TelvoRoTests
     {
-        private static string MakeZip(string folder, string name, string metadata, byte[] thumbnail = null)
+        internal static string MakeZip(string folder, string name, string metadata, byte[] thumbnail = null)
         {
             string content = Path.Combine(folder, name + ".content");
             Directory.CreateDirectory(content);
@@ -22,7 +24,7 @@ namespace Tests
             return path;
         }
 
-        private static string NewFolder()
+        internal static string NewFolder()
         {
             string folder = Path.Combine(Path.GetTempPath(), "TelvoRoTests-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
@@ -68,6 +70,41 @@ namespace Tests
         }
 
         [Fact]
+        public void TiledPreviewRepeatsTheTileOfAFill()
+        {
+            string folder = NewFolder();
+            try
+            {
+                string path = MakeZip(folder, "dots.fill", "<metadata><FillType>bitmapTile</FillType></metadata>");
+                string fountain = MakeZip(folder, "fountain.fill", "<metadata><FillType>fountain</FillType></metadata>");
+                using (var tile = new Bitmap(10, 10))
+                {
+                    tile.SetPixel(0, 0, Color.Red);
+                    tile.SetPixel(9, 4, Color.Blue);
+                    using (ZipArchive zip = ZipFile.Open(path, ZipArchiveMode.Update))
+                    using (Stream entry = zip.CreateEntry("tile.png").Open())
+                        tile.Save(entry, ImageFormat.Png);
+
+                    using (var fill = new FillContainer(path, ZipFileOpenMode.ReadOnly))
+                    using (var preview = new Bitmap(fill.GetImageForTiledPreview(400, 200)))
+                    {
+                        Assert.Equal(new Size(400, 200), preview.Size);
+                        for (int y = 0; y < 200; y++)
+                            for (int x = 0; x < 400; x++)
+                                Assert.Equal(tile.GetPixel(x % 10, y % 10).ToArgb(), preview.GetPixel(x, y).ToArgb());
+                    }
+                }
+                // Neither tile nor thumbnail: no stream, which the item's preview turns into its thumbnail.
+                using (var fill = new FillContainer(fountain, ZipFileOpenMode.ReadOnly))
+                    Assert.Null(fill.GetImageForTiledPreview(400, 200));
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
+        }
+
+        [Fact]
         public void NonContainersAreRefused()
         {
             string folder = NewFolder();
@@ -77,10 +114,16 @@ namespace Tests
                 File.WriteAllText(text, "not a zip");
                 string plainZip = MakeZip(folder, "plain.zip", null, new byte[] { 1 });
                 string noFillType = MakeZip(folder, "asset.zip", "<metadata><Identifier>" + Guid.NewGuid() + "</Identifier></metadata>");
+                string broken = MakeZip(folder, "broken.zip", "<metadata><Title>");
 
                 Assert.False(ZipContainer.IsZipContainer(text));
                 Assert.False(ZipContainer.IsZipContainer(plainZip));
                 Assert.False(ZipContainer.IsZipContainer(folder));
+                Assert.False(ZipContainer.IsZipContainer(broken));
+                // A container another program holds open without sharing cannot be read (Mono too
+                // refuses the second open with a sharing violation); once closed it reads again below.
+                using (new FileStream(noFillType, FileMode.Open, FileAccess.ReadWrite, FileShare.None))
+                    Assert.False(ZipContainer.IsZipContainer(noFillType));
                 Assert.Throws<InvalidDataException>(() => new ZipContainer(text, ZipFileOpenMode.ReadOnly));
                 Assert.Throws<InvalidDataException>(() => new ZipContainer(plainZip, ZipFileOpenMode.ReadWrite));
                 Assert.Throws<InvalidDataException>(() => new FillContainer(noFillType, ZipFileOpenMode.ReadOnly));

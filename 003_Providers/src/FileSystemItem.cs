@@ -1097,7 +1097,8 @@ namespace Providers
 
         /// <summary>
         /// Gets the tiled preview image for fills.
-        /// Other assets, and fills that cannot be read, return the thumbnail.
+        /// Other assets, fills that cannot be read and fills with neither a tile nor a thumbnail
+        /// return the thumbnail.
         /// </summary>
         public virtual object TiledPreview
         {
@@ -1115,6 +1116,8 @@ namespace Providers
                             {
                                 using (Stream stream = fill.GetImageForTiledPreview(400, 200))
                                 {
+                                    if (stream == null)
+                                        return this.Thumbnail;
                                     m_TiledPreviewImage = new BitmapImage();
                                     m_TiledPreviewImage.BeginInit();
                                     m_TiledPreviewImage.StreamSource = stream;

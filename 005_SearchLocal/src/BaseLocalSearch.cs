@@ -5,6 +5,7 @@ using System.Data.OleDb;
 using System.IO;
 using Providers;
 using Providers.Helpers;
+using TelvoRo;
 
 namespace SearchLocal
 {
@@ -226,16 +227,39 @@ namespace SearchLocal
         /// <summary>
         /// ikey becomes the upper-case extension (".JPG"). With no type filter every path passes;
         /// otherwise one whose extension is in m_includeFilterList, or, when checkIkey, one whose
-        /// extension is not in m_includeIfNotTheseFilterList.
+        /// extension is not in m_includeIfNotTheseFilterList. Then IsOfTemplateCategory decides.
         /// </summary>
         protected bool CanAddSearchResult(string path, bool checkIkey, ref string ikey)
         {
             ikey = Path.GetExtension(path).ToUpperInvariant();
             if (m_includeFilterList.Count == 0 && m_includeIfNotTheseFilterList.Count == 0)
-                return true;
+                return IsOfTemplateCategory(path);
             if (m_includeFilterList.Contains(ikey))
+                return IsOfTemplateCategory(path);
+            return checkIkey && !m_includeIfNotTheseFilterList.Contains(ikey) && IsOfTemplateCategory(path);
+        }
+
+        /// <summary>
+        /// With neither TemplateType nor TemplateIndustry set every path passes; otherwise a container
+        /// whose Template_Type / Template_Industry metadata equals each one set, ignoring case.
+        /// </summary>
+        private bool IsOfTemplateCategory(string path)
+        {
+            if (string.IsNullOrEmpty(TemplateType) && string.IsNullOrEmpty(TemplateIndustry))
                 return true;
-            return checkIkey && !m_includeIfNotTheseFilterList.Contains(ikey);
+            try
+            {
+                using (LocalProvider.DocumentContainer doc = new LocalProvider.DocumentContainer(path))
+                {
+                    return (string.IsNullOrEmpty(TemplateType) || string.Equals(TemplateType, doc[CdrMetadataProperty.Template_Type], StringComparison.OrdinalIgnoreCase))
+                        && (string.IsNullOrEmpty(TemplateIndustry) || string.Equals(TemplateIndustry, doc[CdrMetadataProperty.Template_Industry], StringComparison.OrdinalIgnoreCase));
+                }
+            }
+            catch (Exception)
+            {
+                // not a container that can be read
+                return false;
+            }
         }
 
         /// <summary>

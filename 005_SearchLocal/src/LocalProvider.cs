@@ -176,7 +176,7 @@ namespace SearchLocal
         /// A container read for its document-level metadata: one element per CdrMetadataProperty
         /// name beside the MetadataProperty ones.
         /// </summary>
-        private class DocumentContainer : ZipContainer
+        internal class DocumentContainer : ZipContainer
         {
             public DocumentContainer(string path)
                 : base(path, ZipFileOpenMode.ReadOnly)

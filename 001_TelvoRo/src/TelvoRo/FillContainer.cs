@@ -1,4 +1,6 @@
 using System;
+using System.Drawing;
+using System.Drawing.Imaging;
 using System.IO;
 
 namespace TelvoRo
@@ -27,11 +29,27 @@ namespace TelvoRo
         public FillType Type { get; private set; }
 
         /// <summary>
-        /// The stored tile image (the thumbnail when there is none); w and h are not applied.
+        /// A w x h PNG with the stored tile repeated across it; the thumbnail when there is no
+        /// tile, null when there is neither.
         /// </summary>
         public Stream GetImageForTiledPreview(int w, int h)
         {
-            return OpenEntry("tile.png") ?? GetThumbnail(w, h);
+            using (Stream tile = OpenEntry("tile.png"))
+            {
+                if (tile == null)
+                    return GetThumbnail(w, h);
+                var preview = new MemoryStream();
+                using (var image = Image.FromStream(tile))
+                using (var brush = new TextureBrush(image))
+                using (var bitmap = new Bitmap(w, h))
+                {
+                    using (Graphics graphics = Graphics.FromImage(bitmap))
+                        graphics.FillRectangle(brush, 0, 0, w, h);
+                    bitmap.Save(preview, ImageFormat.Png);
+                }
+                preview.Position = 0;
+                return preview;
+            }
         }
     }
 }

@@ -49,8 +49,9 @@ namespace TelvoRo
                 using (new ZipContainer(path, ZipFileOpenMode.ReadOnly))
                     return true;
             }
-            catch (InvalidDataException)
+            catch (Exception)
             {
+                // not a container, or one that cannot be read (held open elsewhere, broken metadata)
                 return false;
             }
         }
