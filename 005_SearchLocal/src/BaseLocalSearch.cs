@@ -15,7 +15,6 @@ namespace SearchLocal
     /// </summary>
     public abstract class BaseLocalSearch : ThreadedSearch, ITemplateSearch
     {
-        protected LocalProvider m_Provider;
         protected ISearchFolder m_searchScope;
         /// <summary>
         /// Watches the scope folder; its Path stays "" when the scope is no folder on disk.
@@ -40,7 +39,6 @@ namespace SearchLocal
 
         public BaseLocalSearch(LocalProvider provider, ISearchFolder searchScope)
         {
-            m_Provider = provider;
             m_searchScope = searchScope;
             if (searchScope != null && Directory.Exists(searchScope.Path))
             {
@@ -232,11 +230,9 @@ namespace SearchLocal
         protected bool CanAddSearchResult(string path, bool checkIkey, ref string ikey)
         {
             ikey = Path.GetExtension(path).ToUpperInvariant();
-            if (m_includeFilterList.Count == 0 && m_includeIfNotTheseFilterList.Count == 0)
-                return IsOfTemplateCategory(path);
-            if (m_includeFilterList.Contains(ikey))
-                return IsOfTemplateCategory(path);
-            return checkIkey && !m_includeIfNotTheseFilterList.Contains(ikey) && IsOfTemplateCategory(path);
+            bool bIsOfType = (m_includeFilterList.Count == 0 && m_includeIfNotTheseFilterList.Count == 0)
+                || m_includeFilterList.Contains(ikey) || (checkIkey && !m_includeIfNotTheseFilterList.Contains(ikey));
+            return bIsOfType && IsOfTemplateCategory(path);
         }
 
         /// <summary>
