@@ -154,7 +154,11 @@ namespace Tests
                 File.Delete(Path.Combine(folder, "red_car.cdr"));
                 dam.DownloadAsset(url.Remove(url.IndexOf('?')) + "?sessionKey=stale", folder);
                 Assert.False(File.Exists(Path.Combine(folder, "red_car.cdr")));
+                callback.SetOnDownloadProgressChangedCallback(pos => false);
             }
+            // A disposed callback no longer hears (or cancels) downloads.
+            dam.DownloadAsset(dam.RefreshUrl(url), folder);
+            Assert.True(File.Exists(Path.Combine(folder, "red_car.cdr")));
             Directory.Delete(folder, true);
         }
 

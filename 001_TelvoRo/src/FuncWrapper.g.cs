@@ -685,7 +685,7 @@ static unsafe partial class Module1
     internal static void InvokeObjectCallback(TelvoRo.IPMMessageCallbackWrapper* wrapper, IUnknown* pObject)
     {
         Func<object, bool> callback = GetObjectCallback((ObjectCallbackHandle*)((byte*)wrapper + 12));
-        object argument = new object();
+        object argument = pObject != null ? Marshal.GetObjectForIUnknown(new IntPtr(pObject)) : null;
         if (callback != null)
         {
             callback.Invoke(argument);

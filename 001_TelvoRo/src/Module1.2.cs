@@ -795,9 +795,9 @@ internal partial class Module1
 
     internal static unsafe int StatStream(TelvoRo.ManagedStreamWrapper* wrapper, tagSTATSTG* pstatstg, uint grfStatFlag)
     {
-        // This reads the handle at offset 16, and the stream behind it must still be alive. If it
+        // This reads the handle at offset 12, and the stream behind it must still be alive. If it
         // is gone, E_FAIL (0x80004005) is returned and pstatstg is left as it is.
-        StreamHandleRef* streamHandle = (StreamHandleRef*)((byte*)wrapper + 16);
+        StreamHandleRef* streamHandle = (StreamHandleRef*)((byte*)wrapper + 12);
         if (GetStreamFromHandleB(streamHandle) == null)
         {
             return unchecked((int)0x80004005);

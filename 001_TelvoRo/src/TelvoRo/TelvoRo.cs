@@ -542,7 +542,7 @@ namespace TelvoRo
         [HandleProcessCorruptedStateExceptions]
         protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
         {
-            if (!disposing)
+            if (disposing)
             {
                 this.DestroyCallbackWrapper();
             }
