@@ -232,6 +232,10 @@ namespace SearchFlickr
 
                     TotalNumberResultsAvail = totalPhotos;
 
+                    // A page without photos has no more to give, whatever the total says: early out
+                    if (doc.SelectNodes("//photo").Count == 0)
+                        break;
+
                     // Requests at most MaxNumResultsToGet per page, and never more than the
                     // results still missing; e.g. total 500, 480 already shown, max 50 gives 20.
                     // The loop ends once this many photos have been added.
