@@ -35,6 +35,10 @@ namespace SearchLocal
             m_includeIfNotTheseFilterList = GetFilterIfNotTheseListByFileExtensions();
             ISearchFolder orgSearchScope = null;
 
+            // With no tokens nothing runs, and earlier Results stay as they were.
+            if (Tokens == null)
+                return;
+
             // In the case where the search scope is able to be redirected to the search provider, do so
             if (m_searchScope != null && !(m_searchScope is MyComputerFolder) && !(m_searchScope is NetworkFolder))
             {
@@ -49,11 +53,9 @@ namespace SearchLocal
                 }
             }
 
-            // With no tokens nothing runs, and earlier Results stay as they were.
-            if (Tokens == null)
-                return;
-
-            Results.Clear();
+            // A refresh keeps the shown results, to compare them with the new ones below.
+            if (!m_bIsRefreshing)
+                Results.Clear();
 
             List<ISearchResultViewModel> results = new List<ISearchResultViewModel>();
 

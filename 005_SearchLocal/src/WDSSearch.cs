@@ -31,17 +31,17 @@ namespace SearchLocal
             try
             {
                 // A watcher with an empty path was never configured; turning on its events would
-                // throw.
+                // throw. One watcher that cannot start leaves the others listening.
                 if (m_FolderWatcher.Path != "")
                 {
-                    m_FolderWatcher.EnableRaisingEvents = true;
+                    try { m_FolderWatcher.EnableRaisingEvents = true; } catch (Exception) { }
                 }
 
                 foreach (FileSystemWatcher watcher in m_FolderWatchers)
                 {
                     if (watcher.Path != "")
                     {
-                        watcher.EnableRaisingEvents = true;
+                        try { watcher.EnableRaisingEvents = true; } catch (Exception) { }
                     }
                 }
             }
