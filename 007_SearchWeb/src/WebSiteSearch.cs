@@ -45,11 +45,13 @@ namespace SearchWeb
                 // Any network or read failure ends the search with no results rather than
                 // reporting an error.
                 WebRequest objWebRequest = WebRequest.Create(m_Url);
-                WebResponse objWebResponse = objWebRequest.GetResponse();
-                StreamReader objStreamReader = new StreamReader(objWebResponse.GetResponseStream(), Encoding.UTF8);
-                strHTML = objStreamReader.ReadToEnd();
-                objWebResponse.Close(); // Release the HttpWebResponse Resource.
-                objStreamReader.Close();
+                using (WebResponse objWebResponse = objWebRequest.GetResponse())
+                using (StreamReader objStreamReader = new StreamReader(objWebResponse.GetResponseStream(), Encoding.UTF8))
+                {
+                    strHTML = objStreamReader.ReadToEnd();
+                    objWebResponse.Close(); // Release the HttpWebResponse Resource.
+                    objStreamReader.Close();
+                }
             }
             catch (System.Exception)
             {
@@ -129,8 +131,8 @@ namespace SearchWeb
 
         private void StartSearch(string strHTML, List<string> urlsAdded)
         {
-            // Non-greedy match takes each img tag up to its first '>'.
-            Regex regImg = new Regex(@"<img.*?>", RegexOptions.Compiled | RegexOptions.IgnoreCase);
+            // Non-greedy match takes each img tag up to its first '>', across line breaks.
+            Regex regImg = new Regex(@"<img.*?>", RegexOptions.Compiled | RegexOptions.IgnoreCase | RegexOptions.Singleline);
             Match imageTag = regImg.Match(strHTML);
             var urlParts = m_Url.ToString().Split('/');
 
@@ -180,11 +182,10 @@ namespace SearchWeb
                             }
                             else
                             {
-                                // Protocol-relative addresses get an http scheme, whatever the
-                                // page used.
+                                // Protocol-relative addresses get the page's scheme.
                                 if (splits[s + 1].StartsWith("//"))
                                 {
-                                    strImageURL = "http:" + splits[s + 1];
+                                    strImageURL = m_Url.Scheme + ":" + splits[s + 1];
                                 }
                                 else
                                 {
@@ -210,7 +211,7 @@ namespace SearchWeb
                             {
                                 if (splits[s + 1].StartsWith("//"))
                                 {
-                                    strThumpbURL = "http:" + splits[s + 1];
+                                    strThumpbURL = m_Url.Scheme + ":" + splits[s + 1];
                                 }
                                 else
                                 {
