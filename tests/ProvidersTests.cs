@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.IO;
+using System.Threading;
 using Cyrofen.Utilities;
 using Microsoft.Win32;
 using Providers;
@@ -72,6 +73,13 @@ namespace Tests
             Assert.Null(Search("AND or").Tokens);
             Assert.Null(Search("AND or").RegularExp);
             Assert.Null(Search("").Tokens);
+
+            // Other pattern characters are plain text; * and ? are filename wildcards, and "*.*" matches every name.
+            Assert.Matches(Search("[draft c:\\").RegularExp, "old [draft] c:\\ copy.png");
+            HybridSearch wildcards = Search("red *.jpg c?r");
+            Assert.Matches(wildcards.RegularExp, "red car.jpg");
+            Assert.DoesNotMatch(wildcards.RegularExp, "red car.png");
+            Assert.Matches(Search("*.*").RegularExp, "Folder");
         }
 
         [Fact]
@@ -114,6 +122,20 @@ namespace Tests
             Assert.Equal(2, progressEvents);
             search.Keywords = "";
             Assert.False(search.StartSearch(false));
+
+            // StopSearch only asks a running search to stop; a search started meanwhile runs once it has.
+            var entered = new ManualResetEvent(false);
+            var release = new ManualResetEvent(false);
+            var bothDone = new ManualResetEvent(false);
+            int runs = 0, completed = 0;
+            search.Keywords = "blue";
+            search.ProgressChanged += (s, e) => { if (Interlocked.Increment(ref runs) == 1) { entered.Set(); release.WaitOne(10000); } };
+            search.SearchCompleted += (s, e) => { if (Interlocked.Increment(ref completed) == 2) bothDone.Set(); };
+            Assert.True(search.StartSearch(true));
+            Assert.True(entered.WaitOne(10000));
+            Assert.True(search.StartSearch(true));
+            release.Set();
+            Assert.True(bothDone.WaitOne(10000));
         }
 
         [Fact]

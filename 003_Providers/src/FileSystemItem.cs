@@ -703,12 +703,15 @@ namespace Providers
                     // Fills with a non structured name need to update their container
                     if (AssetType == AssetType.Fill)
                     {
-                        // Titles is null when the moved file is not a valid container.
-                        // SetLangString would then throw. The title is set from value, not from
-                        // the unique name actually used.
+                        // Titles is null when the moved file is not a valid container, which then
+                        // keeps no title to update. The title is set from value, not from the
+                        // unique name actually used.
                         MultiLanguageString titles = Titles;
-                        titles.SetLangString(AppBoxInfo.GetInstance().AppLangDir, System.IO.Path.GetFileNameWithoutExtension(value));
-                        Titles = titles;
+                        if (titles != null)
+                        {
+                            titles.SetLangString(AppBoxInfo.GetInstance().AppLangDir, System.IO.Path.GetFileNameWithoutExtension(value));
+                            Titles = titles;
+                        }
                     }
                 }
             }
@@ -733,8 +736,8 @@ namespace Providers
         #region private variables
 
         /// <summary>
-        /// Compared against the item's parent directory with an ordinal string comparison, so a
-        /// difference in case or a trailing separator makes the comparison fail.
+        /// Compared against the item's parent directory ignoring case, as Windows paths are, so
+        /// only a trailing separator makes the comparison fail.
         /// </summary>
         private static string kSystemFontFolder = System.IO.Path.Combine(Environment.GetEnvironmentVariable("SystemRoot"), "Fonts");
 
@@ -950,13 +953,21 @@ namespace Providers
                 // Font files in the system fonts folder are copied to the temp folder to get a
                 // thumbnail. File.Copy throws when a file of that name is already there, and the
                 // load then fails.
-                if (null == m_Source && System.IO.Path.GetDirectoryName(Path) == kSystemFontFolder)
+                if (null == m_Source && string.Equals(System.IO.Path.GetDirectoryName(Path), kSystemFontFolder, StringComparison.OrdinalIgnoreCase))
                 {
                     // Copy the file to a local temp path
                     string tempPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), System.IO.Path.GetFileName(targetPath));
                     File.Copy(targetPath, tempPath);
-                    m_Source = Shell.GetThumbnailFromIShellItemImageFactory(tempPath, (int)resize);
-                    File.Delete(tempPath);
+                    try
+                    {
+                        m_Source = Shell.GetThumbnailFromIShellItemImageFactory(tempPath, (int)resize);
+                    }
+                    finally
+                    {
+                        // Deleted even when the shell call throws, so the next copy finds no
+                        // file of that name left behind.
+                        File.Delete(tempPath);
+                    }
                 }
 
                 if (CancelLoadBitmap)
@@ -1046,11 +1057,16 @@ namespace Providers
                     m_bShowingNoImageThumb = true;
                 }
                 m_Source.Freeze();
-                SetThumbnailForTray(m_Source);
-                m_STAThumbnail = m_Source;
-                // Set directly, so the next read returns m_STAThumbnail.
-                m_bRealThumbLoaded = true;
-                NotifyPropertyChanged("Thumbnail");
+                // ClearImageMemory can run during the shell calls above; the cleared item then
+                // keeps nothing of this load.
+                if (!CancelLoadBitmap)
+                {
+                    SetThumbnailForTray(m_Source);
+                    m_STAThumbnail = m_Source;
+                    // Set directly, so the next read returns m_STAThumbnail.
+                    m_bRealThumbLoaded = true;
+                    NotifyPropertyChanged("Thumbnail");
+                }
             }
             catch (System.Exception)
             {
@@ -1118,13 +1134,14 @@ namespace Providers
                                 {
                                     if (stream == null)
                                         return this.Thumbnail;
-                                    m_TiledPreviewImage = new BitmapImage();
-                                    m_TiledPreviewImage.BeginInit();
-                                    m_TiledPreviewImage.StreamSource = stream;
-                                    m_TiledPreviewImage.DecodePixelWidth = 400;
-                                    m_TiledPreviewImage.CacheOption = BitmapCacheOption.OnLoad;
-                                    m_TiledPreviewImage.EndInit();
-                                    m_TiledPreviewImage.Freeze();
+                                    BitmapImage preview = new BitmapImage();
+                                    preview.BeginInit();
+                                    preview.StreamSource = stream;
+                                    preview.DecodePixelWidth = 400;
+                                    preview.CacheOption = BitmapCacheOption.OnLoad;
+                                    preview.EndInit();
+                                    preview.Freeze();
+                                    m_TiledPreviewImage = preview;
                                 }
                                 fill.Close();
                             }
@@ -1134,6 +1151,14 @@ namespace Providers
                     catch (InvalidDataException)
                     {
                         // not a valid zip container
+                    }
+                    catch (NotSupportedException)
+                    {
+                        // preview data in no known image format
+                    }
+                    catch (FileFormatException)
+                    {
+                        // corrupt preview image data
                     }
                 }
                 return this.Thumbnail;

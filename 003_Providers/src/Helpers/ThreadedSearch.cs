@@ -50,6 +50,7 @@ namespace Providers.Helpers
         //for threaded search class, the UI and search worker threads
         Dispatcher _UiThread;
         private bool refreshSearchOnCompletion = false;
+        private bool startSearchOnCompletion = false;
 
         /// <summary>
         /// Constructor
@@ -80,7 +81,7 @@ namespace Providers.Helpers
         /// Notifies NotifyPropertyChanged("Running") if started asynchronously.
         /// </summary>
         /// <returns>
-        /// If started: true.
+        /// If started, or deferred until the earlier run ends: true.
         /// If the search cannot run: false.
         /// </returns>
         public bool StartSearch(bool bAsync)
@@ -93,6 +94,13 @@ namespace Providers.Helpers
                 AsyncSearch = bAsync;
                 if (bAsync)
                 {
+                    // CancelAsync only requests a stop, so an earlier run can still be busy here.
+                    // OnSearchCompleted starts this search once that run finishes.
+                    if (this.Running)
+                    {
+                        startSearchOnCompletion = true;
+                        return true;
+                    }
                     // The handler is attached per run and detached in StopSearch, because the same
                     // worker serves both OnSearch and OnRefresh.
                     _worker.DoWork += new DoWorkEventHandler(OnSearch);
@@ -143,6 +151,8 @@ namespace Providers.Helpers
             // Only sets the cancellation flag. The running OnSearch must poll CancellationPending,
             // and IsBusy stays true until it returns.
             _worker.CancelAsync();
+            // A search deferred until the earlier run ends is stopped as well.
+            startSearchOnCompletion = false;
 
             //remove handler
             _worker.DoWork -= new DoWorkEventHandler(OnSearch);
@@ -193,15 +203,21 @@ namespace Providers.Helpers
                     SearchCompletedEvent(this, new EventArgs());
                 }
                 catch (Exception) { };
-                // The deferred refresh only runs when a SearchCompleted subscriber exists, because
-                // this check sits inside the subscriber test.
-                if (refreshSearchOnCompletion)
-                {
-                    // The flag is cleared before RefreshSearch, which sets it again if the worker
-                    // is still busy, so a refresh is never queued twice.
-                    refreshSearchOnCompletion = false;
-                    RefreshSearch();
-                }
+            }
+            // A deferred start or refresh runs whether or not anyone listens for SearchCompleted.
+            // A start asked for after the refresh replaces it.
+            if (startSearchOnCompletion)
+            {
+                startSearchOnCompletion = false;
+                refreshSearchOnCompletion = false;
+                StartSearch(true);
+            }
+            else if (refreshSearchOnCompletion)
+            {
+                // The flag is cleared before RefreshSearch, which sets it again if the worker
+                // is still busy, so a refresh is never queued twice.
+                refreshSearchOnCompletion = false;
+                RefreshSearch();
             }
         }
 
@@ -803,14 +819,17 @@ namespace Providers.Helpers
                         }
                         else
                         {
-                            string pat = token;
+                            // The user's text is matched literally. Only * and ? keep their filename
+                            // wildcard meaning (any run of characters, any one character), and . stays
+                            // any character so that "*.*" matches every name.
+                            string pat = Regex.Escape(token).Replace("\\*", ".*").Replace("\\?", ".").Replace("\\.", ".");
 
                             if (token.IndexOf('\"') != -1)
                             {
                                 // A quoted phrase must stand alone as words. '"first last"'
                                 // becomes (?<!\w)first\s+last(?!\w), matching any run of
                                 // whitespace between the words.
-                                pat = "(?<!\\w)" + token.Replace("\"", "").Replace(" ", "\\s+") + "(?!\\w)";
+                                pat = "(?<!\\w)" + pat.Replace("\"", "").Replace("\\ ", "\\s+") + "(?!\\w)";
                             }
 
                             // The first term only needs a word boundary or the start before it.
