@@ -80,5 +80,26 @@ namespace Tests
             Assert.Equal("DE", content.Language);
             Assert.Same(content, providers.FindProviderById(SearchProviders.kCyrofenContentGuid));
         }
+
+        [Fact]
+        public void InitializeWithoutTheLocalPlugInLoadsTheOthers()
+        {
+            using (var domain = new IsolatedDomain("SearchWeb.dll"))
+            {
+                domain.Run(NoLocalPlugIn);
+            }
+        }
+
+        // Each variant sets the local provider's language only when SearchLocal.dll gave one.
+        private static void NoLocalPlugIn()
+        {
+            SearchProviders providers = SearchProviders.Instance;
+            AppBoxInfo box = AppBoxInfo.GetInstance();
+            providers.Initialize(box, true);
+            providers.MinimalInitialize(box, true);
+            providers.InitializeIPMIndependentProviders(box);
+            Assert.Null(providers.LocalSearchProvider);
+            Assert.Equal("SearchWeb.WebSiteProvider", providers.WebSiteSearchProvider.GetType().FullName);
+        }
     }
 }

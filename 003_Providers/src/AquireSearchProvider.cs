@@ -88,8 +88,9 @@ namespace Providers
                 this.ContentDiscProviders.AddRange(LegacyContentDiscProviders);
             }
 
-            // Relies on SearchLocal.dll being present. Without it LocalSearchProvider stays null.
-            this.LocalSearchProvider.Language = boxInfo.AppLangDir;
+            // Without SearchLocal.dll LocalSearchProvider stays null and there is no language to set.
+            if (this.LocalSearchProvider != null)
+                this.LocalSearchProvider.Language = boxInfo.AppLangDir;
             // Only OnlineLibraryProviders is announced. The other lists change without a
             // notification.
             NotifyPropertyChanged("OnlineLibraryProviders");
@@ -107,7 +108,8 @@ namespace Providers
                 () => InitializeCyrofenContentSearchProvider(boxInfo.CanUseInternet && ContentOnline, boxInfo.AppLangDir)
             );
 
-            this.LocalSearchProvider.Language = boxInfo.AppLangDir;
+            if (this.LocalSearchProvider != null)
+                this.LocalSearchProvider.Language = boxInfo.AppLangDir;
         }
 
         public void InitializeIPMIndependentProviders(AppBoxInfo boxInfo)
@@ -120,21 +122,27 @@ namespace Providers
             () => InitializeOnlineLibraryProviders(boxInfo.CanUseInternet)
             );
 
-            this.LocalSearchProvider.Language = boxInfo.AppLangDir;
+            if (this.LocalSearchProvider != null)
+                this.LocalSearchProvider.Language = boxInfo.AppLangDir;
             Logger.Log("SearchProviders - InitializeIPMIndependentProviders - End");
         }
 
         /// <summary>
         /// Must follow InitializeIPMIndependentProviders, which fills LegacyContentDiscProviders.
-        /// Otherwise an empty list is appended. The append happens on every call.
+        /// Otherwise an empty list is appended. As in Initialize, the legacy providers are appended
+        /// only when no disc providers existed before this call.
         /// </summary>
         public void InitializeIPMDependentProviders(AppBoxInfo boxInfo, bool ContentOnline)
         {
+            bool isContentDiscPresent = (this.ContentDiscProviders.Count > 0);
             System.Threading.Tasks.Parallel.Invoke(
                 () => InitializeCyrofenContentSearchProvider(boxInfo.CanUseInternet && ContentOnline, boxInfo.AppLangDir),
                 () => InitializeMediaCollection(boxInfo.Media, boxInfo.AppLangDir, !boxInfo.CanUseInternet || ContentOnline)
             );
-            this.ContentDiscProviders.AddRange(LegacyContentDiscProviders);
+            if (!isContentDiscPresent)
+            {
+                this.ContentDiscProviders.AddRange(LegacyContentDiscProviders);
+            }
         }
 
         private void InitializeOnlineLibraryProviders(bool bCanUseInternet)
