@@ -20,8 +20,8 @@ namespace Providers
 
         protected SearchList<ISearchFolder> m_subFolders = new SearchList<ISearchFolder>();
         /// <summary>
-        /// Recursive lock, because Subfolders can be read while a read or upgradeable lock on this
-        /// same folder is already held by FindSubfolder or the notify handlers.
+        /// Recursive lock, because Subfolders can be read while an upgradeable lock on this same
+        /// folder is already held by FindSubfolder or the notify handlers.
         /// </summary>
         protected ReaderWriterLockSlim m_subFolderLock = new ReaderWriterLockSlim(LockRecursionPolicy.SupportsRecursion);
         private ImageSource m_Icon = null;
@@ -199,10 +199,10 @@ namespace Providers
             ISearchFolder found = null;
             try
             {
-                m_subFolderLock.EnterReadLock();
+                m_subFolderLock.EnterUpgradeableReadLock();
 
-                // Subfolders may take the write lock while this read lock is held; that relies on
-                // the recursive lock policy.
+                // Subfolders may take the write lock while this lock is held; only an upgradeable
+                // lock can be upgraded to it.
                 foreach (FileSystemFolder folder in Subfolders)
                 {
                     // Paths are compared without regard to case, matching Windows path rules.
@@ -215,8 +215,8 @@ namespace Providers
             }
             finally
             {
-                if (m_subFolderLock.IsReadLockHeld)
-                    m_subFolderLock.ExitReadLock();
+                if (m_subFolderLock.IsUpgradeableReadLockHeld)
+                    m_subFolderLock.ExitUpgradeableReadLock();
             }
 
             return found;
@@ -227,7 +227,7 @@ namespace Providers
             ISearchFolder found = null;
             try
             {
-                m_subFolderLock.EnterReadLock();
+                m_subFolderLock.EnterUpgradeableReadLock();
 
                 foreach (ISearchFolder folder in Subfolders)
                 {
@@ -240,8 +240,8 @@ namespace Providers
             }
             finally
             {
-                if (m_subFolderLock.IsReadLockHeld)
-                    m_subFolderLock.ExitReadLock();
+                if (m_subFolderLock.IsUpgradeableReadLockHeld)
+                    m_subFolderLock.ExitUpgradeableReadLock();
             }
 
             return found;
@@ -423,7 +423,6 @@ namespace Providers
                     // Progress is reported only once, at completion, as length out of length.
                     progress(fi.Length, fi.Length);
                 }
-                bSucceeded = true;
             }
             catch (Exception )
             {
@@ -576,9 +575,9 @@ namespace Providers
                 return null;
 
             ISearchFolder folder = CreateFolder(sNameResolution, false);
-            // CreateFolder can return null when creation fails, and this line does not check for
-            // that.
-            return folder.Manipulator.GetTransferTarget();
+            // CreateFolder returns null when creation fails; the caller then counts the folder as
+            // failed.
+            return folder?.Manipulator.GetTransferTarget();
         }
 
         /// <summary>
@@ -644,10 +643,11 @@ namespace Providers
 
         private void ListenForChanges(bool bWatch)
         {
-            // Virtual folders, the "NODISC" placeholder and missing paths never get a watcher.
-            if (false == IsListenForFolderChangesSupported
+            // Virtual folders, the "NODISC" placeholder and missing paths never get a watcher; a
+            // watcher that exists is still stopped, also when its folder was deleted since.
+            if (bWatch && (false == IsListenForFolderChangesSupported
                 || "NODISC" == Path
-                || false == Directory.Exists(Path))
+                || false == Directory.Exists(Path)))
             {
                 return;
             }
@@ -698,8 +698,10 @@ namespace Providers
                     m_FolderWatcher.Renamed -= OnRename;
                     m_FolderWatcher.Error -= OnError;
 
-                    // The watcher is stopped but not disposed, so it can be restarted later.
+                    // The watcher is stopped and released; watching again makes a new one.
                     m_FolderWatcher.EnableRaisingEvents = false;
+                    m_FolderWatcher.Dispose();
+                    m_FolderWatcher = null;
                 }
             }
         }
@@ -829,7 +831,7 @@ namespace Providers
             bool bMatchedFolder = false;
             try
             {
-                m_subFolderLock.EnterReadLock();
+                m_subFolderLock.EnterUpgradeableReadLock();
 
                 foreach (FileSystemFolder folder in Subfolders)
                 {
@@ -851,8 +853,8 @@ namespace Providers
             }
             finally
             {
-                if (m_subFolderLock.IsReadLockHeld)
-                    m_subFolderLock.ExitReadLock();
+                if (m_subFolderLock.IsUpgradeableReadLockHeld)
+                    m_subFolderLock.ExitUpgradeableReadLock();
             }
 
             if (!bMatchedFolder)

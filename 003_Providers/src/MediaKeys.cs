@@ -29,15 +29,17 @@ namespace Providers
                 {
                     foreach (string keyName in CheckKey.GetSubKeyNames())
                     {
+                        RegistryKey SubKey = null;
                         try
                         {
-                            RegistryKey SubKey = CheckKey.OpenSubKey(keyName);
+                            SubKey = CheckKey.OpenSubKey(keyName);
                             if (SubKey != null)
                             {
                                 string label = (string)SubKey.GetValue("VolumeLabel");
                                 // The trailing separator is trimmed, for example "D:\Clips\"
                                 // becomes "D:\Clips". A subkey whose Path is missing or is not a
-                                // string throws here, and the inner catch skips it.
+                                // string throws here, and the inner catch skips it; the finally
+                                // closes it.
                                 string path = ((string)SubKey.GetValue("Path")).TrimEnd(new char[] { Path.DirectorySeparatorChar });
 
                                 // The first subkey to claim a label wins. Later duplicates fall
@@ -55,11 +57,15 @@ namespace Providers
                                         KeyMap.Add(lookFor, path);
                                     }
                                 }
-                                SubKey.Close();
                             }
                         }
                         catch
                         { }
+                        finally
+                        {
+                            if (SubKey != null)
+                                SubKey.Close();
+                        }
                     }
                     CheckKey.Close();
                 }

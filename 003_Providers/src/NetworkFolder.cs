@@ -54,10 +54,9 @@ namespace Providers
         public override bool CanAcceptFolderDrops => !IsRootNetworkFolder && !IsRootUNCPath;
 
         /// <summary>
-        /// This expression is true for non-root folders, which is the reverse of what the drop
-        /// properties report.
+        /// The Network root and server folders are read-only, as the drop properties report.
         /// </summary>
-        public override bool IsReadOnly => !(IsRootNetworkFolder || IsRootUNCPath);
+        public override bool IsReadOnly => IsRootNetworkFolder || IsRootUNCPath;
 
         private IShellFolder ShellFolder { get => m_shellFolder; set => m_shellFolder = value; }
 
@@ -91,8 +90,8 @@ namespace Providers
                             return m_subFolders;
 
                         int nonDiscard;
-                        // The PIDL is freed at the end of each pass; a "continue" skips that free,
-                        // and the next Next call overwrites the pointer.
+                        // The PIDL is freed at the end of each pass, and before a "continue"; the
+                        // pointer is then cleared so the finally block does not free it again.
                         while (pEnum.Next(1, out itemIdList, out nonDiscard) == 0)
                         {
                             string szTitle = ShellUtils.GetDisplayName(ShellFolder, itemIdList, NativeTypes.SHGDN.SHGDN_INFOLDER);
@@ -102,6 +101,8 @@ namespace Providers
                             // list.
                             if (szPath.Contains("{2227A280-3AEA-1069-A2DE-08002B30309D}"))
                             {
+                                Marshal.FreeCoTaskMem(itemIdList);
+                                itemIdList = IntPtr.Zero;
                                 continue;
                             }
 
@@ -134,6 +135,7 @@ namespace Providers
                             }
 
                             Marshal.FreeCoTaskMem(itemIdList);
+                            itemIdList = IntPtr.Zero;
                         }
                     }
                     catch (Exception)
@@ -252,9 +254,18 @@ namespace Providers
             // Add to Subfolder to cache result
             if (folder != null)
             {
-                // The result is added to the cache with no duplicate check, even when children
-                // were not loaded yet.
-                m_subFolders.Add(folder);
+                // Also before the children are loaded, a path is cached once: a repeated call
+                // releases its new folder and returns the cached one.
+                int nCached = m_subFolders.FindIndex(t => string.Compare(t.Path, folder.Path, true) == 0);
+                if (nCached == -1)
+                {
+                    m_subFolders.Add(folder);
+                }
+                else
+                {
+                    ((IDisposable)folder).Dispose();
+                    folder = m_subFolders[nCached];
+                }
             }
 
             return folder;

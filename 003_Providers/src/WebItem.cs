@@ -433,8 +433,10 @@ namespace Providers
                 if (thumbStream == null && !string.IsNullOrEmpty(this.SmallImageUrl) && !SmallImageUrl.StartsWith("pack://") &&
                     Cyrofen.Utilities.InternetMonitor.GetInstance().IsInternetConnected)
                 {
-                    var webClient = new System.Net.WebClient();
-                    thumbStream = webClient.OpenRead(SmallImageUrl);
+                    using (var webClient = new System.Net.WebClient())
+                    {
+                        thumbStream = webClient.OpenRead(SmallImageUrl);
+                    }
                 }
 
                 if(thumbStream != null)
@@ -442,10 +444,16 @@ namespace Providers
                     // Like many streams, the one we get back seems to be forward-only so
                     // copy it to something we can use repeatedly.
                     System.IO.Stream newThumbStream = new System.IO.MemoryStream();
-                    thumbStream.CopyTo(newThumbStream);
-                    // Closing the source frees the network or tray handle. The copy at position 0
-                    // is what callers receive.
-                    thumbStream.Close();
+                    try
+                    {
+                        thumbStream.CopyTo(newThumbStream);
+                    }
+                    finally
+                    {
+                        // Closing the source frees the network or tray handle, also when the copy
+                        // fails. The copy at position 0 is what callers receive.
+                        thumbStream.Close();
+                    }
                     newThumbStream.Position = 0;
 
                     // Only items that belong to a tray queue their thumbnail. The setter stores a
