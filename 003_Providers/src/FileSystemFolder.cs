@@ -624,8 +624,9 @@ namespace Providers
                     bSucceeded = bSubSucceeded;
                 }
                 
-                // finally delete the folder for move operations
-                if(bSucceeded && bMove && !context.IsPreparing)
+                // finally delete the folder for move operations, unless the target already holds it
+                // (then the mirror folder is this folder itself)
+                if(bSucceeded && bMove && !context.IsPreparing && !target.ContainsItem(this))
                 {
                     FileSystem.DeleteDirectory(Path, UIOption.OnlyErrorDialogs, RecycleOption.DeletePermanently, UICancelOption.ThrowException);
                 }

@@ -1320,8 +1320,9 @@ namespace Providers
                 context.Progress(target, this, this.FileSize, this.FileSize);
 
                 // The source is deleted only after the target accepted the file, and never during
-                // the preparing pass. File.Delete does not remove a folder.
-                if (retVal == true && bMove == true && context.IsPreparing == false)
+                // the preparing pass, nor when it already lives in the target (then no copy was
+                // made). File.Delete does not remove a folder.
+                if (retVal == true && bMove == true && context.IsPreparing == false && !target.ContainsItem(this))
                 {
                     File.Delete(this.Path);
                 }
