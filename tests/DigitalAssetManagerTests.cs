@@ -216,7 +216,36 @@ namespace Tests
             using (var client = new System.Net.WebClient())
                 Assert.Equal(client.DownloadData(url), File.ReadAllBytes(file));
             Assert.Equal(1, item.TotalNumberApplies);
+
+            // A batch whose download is refused (an expired session key) fails, and says so.
+            provider.DigitalAssetManager.SearchByAssetID("1010", results);
+            string flyer = (string)results[1][0]["assetURL"];
+            items.Add(new ResultViewModel(new WebItem(provider, "1010", "Party flyer", AssetType.Template, null, flyer.Remove(flyer.IndexOf('?')) + "?sessionKey=stale", null, null, "party_flyer.cdt", false)));
+            Assert.False(provider.GetLocalPaths(items));
             Directory.Delete(AppBoxInfo.GetInstance().AppDataRootDir, true);
+        }
+
+        private sealed class PlainSignIn : ISignInController { }
+
+        [Fact]
+        public void OnlineProviderTakesAPlainSignInFindsNestedFoldersAndListsFavourites()
+        {
+            DigitalAssetManager.ServiceUrl.Value = m_Server.Url;
+            var provider = new OnlineProvider { Language = "EN", SignInController = new PlainSignIn() };
+            Assert.True(provider.IsAvailable);
+            ISearchFolder root = provider.RootFolder;
+            Assert.Equal(Path.Combine("Root", "Clipart", "Animals"), root.FindSubfolder(Path.Combine("Clipart", "Animals")).Path);
+            Assert.Null(root.FindSubfolder(Path.Combine("Clipart", "Plants")));
+            // A folder made from a path shows no thumbnail of its own.
+            Assert.Null(((ISearchResultItem)provider.GetFolder(Path.Combine("Root", "Clipart"))).Thumbnail);
+
+            // A favourites list without a sort order (results are WPF view models: only the total is read here).
+            var search = (Providers.Helpers.ThreadedSearch)provider.NewSearch(root);
+            search.Keywords = "*.*";
+            search.AssetFilterList = new List<AssetType> { AssetType.Vector, AssetType.Bitmap, AssetType.Template };
+            search.UserActionFilter = UserAction.Favorite;
+            search.StartSearch(false);
+            Assert.Equal(3, search.TotalNumberResultsAvail);
         }
     }
 }

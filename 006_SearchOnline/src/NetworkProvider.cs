@@ -26,8 +26,8 @@ namespace SearchOnline
             // reads and writes its ContentRoot.
             m_Database = new NetworkContentDatabase();
             CategoryCacheProgress = 0.0;
-            // The install directory comes from a media key; when the key is absent the provider
-            // title is passed instead, so a root is always attempted.
+            // The install directory comes from a media key; when the key is absent no path is
+            // passed, so the placeholder root is installed.
             string installDir = (string)MediaKeys.KeyMap["Cyrofen Content"];
             if (installDir != null)
             {
@@ -35,7 +35,7 @@ namespace SearchOnline
             }
             else
             {
-                InitializeRootPath(this.Title);
+                InitializeRootPath(null);
             }
         }
 
@@ -226,13 +226,13 @@ namespace SearchOnline
             {
                 if (m_bIsAvailable == null)
                 {
+                    // Set before the thread starts so later reads return false instead of starting
+                    // another check while the first is running, and the thread's result stays.
+                    m_bIsAvailable = false;
                     // start it off asynchronously so it doesn't hold us up
                     Thread thread = new Thread(CheckAvailability);
                     thread.IsBackground = true;
                     thread.Start(this);
-                    // Set after the thread starts so later reads return false instead of starting
-                    // another check while the first is running.
-                    m_bIsAvailable = false;
                 }
                 return m_bIsAvailable.Value;
             }
@@ -265,13 +265,13 @@ namespace SearchOnline
 
         #region ITemplateProvider
         /// <summary>
-        /// The null test outside the lock lets readers skip locking once the lists exist;
-        /// ReadMetaData checks its own flag, so a second thread entering the lock does not read the
+        /// The flag test outside the lock lets readers skip locking once the lists are read;
+        /// ReadMetaData checks the flag again, so a second thread entering the lock does not read the
         /// database again.
         /// </summary>
         public List<string> GetTemplateTypes()
         {
-            if (m_TemplateTypes == null)
+            if (!m_bReadMetaData)
             {
                 lock (this)
                 {
@@ -283,7 +283,7 @@ namespace SearchOnline
 
         public List<string> GetTemplateIndustries()
         {
-            if (m_TemplateIndustries == null)
+            if (!m_bReadMetaData)
             {
                 lock (this)
                 {
@@ -308,7 +308,7 @@ namespace SearchOnline
             return localProvider.GetCachedMetaData(filePath);
         }
 
-        private bool m_bReadMetaData = false;
+        private volatile bool m_bReadMetaData = false;
         private List<string> m_TemplateTypes = null;
         private List<string> m_TemplateIndustries = null;
         private Dictionary<string, SearchList<ISearchResultViewModel>> m_CategoryDictionary = null;
@@ -317,7 +317,7 @@ namespace SearchOnline
         {
             get
             {
-                if (m_CategoryDictionary == null)
+                if (!m_bReadMetaData)
                 {
                     lock (this)
                     {
@@ -336,9 +336,9 @@ namespace SearchOnline
         private double m_CategoryCacheProgress;
 
         /// <summary>
-        /// Fills both category lists and the category dictionary in one pass. The lists are
-        /// assigned before reading finishes, so the public getters stop locking at that point and
-        /// can return lists that are still filling.
+        /// Fills both category lists and the category dictionary in one pass. The public getters
+        /// lock until the flag is set at the end, so they never return lists that are still filling;
+        /// after a failed read the next call starts over with new lists.
         /// </summary>
         private void ReadMetaData()
         {

@@ -103,7 +103,11 @@ namespace SearchOnline
             int assetSubTypeIndex = 0;
             while (m_Provider.Database.ReadNext(dataReader, out fileID, out file_name, out folderID, out assetTypeIndex, out assetSubTypeIndex))
             {
-                if (CancellationPending) return;
+                if (CancellationPending)
+                {
+                    dataReader.Dispose();
+                    return;
+                }
 
                 // the operators should not be returning duplicate results, but we don't want to 
                 // display them if they are
@@ -159,6 +163,8 @@ namespace SearchOnline
                     }
                 }
             }
+            // The reader is closed by ReadNext after the last row; stopping at the cap closes it here.
+            dataReader.Dispose();
 
             // Rows left unflushed when the reader runs out are added here; an early return on
             // cancellation discards them.

@@ -350,9 +350,8 @@ namespace SearchOnline
         {
             get
             {
-                // Loads children once. An exception leaves the flag unset, so a later read tries
-                // again; subfolders added before the failure stay in the list and are added again
-                // on that retry.
+                // Loads children once. An exception leaves the flag unset and empties the list, so a
+                // later read tries again from the start.
                 if (!AreChildrenLoaded)
                 {
                     try
@@ -375,6 +374,7 @@ namespace SearchOnline
                     }
                     catch (Exception)
                     {
+                        m_subFolders.Clear();
                     }
                 }
                 return m_subFolders;
@@ -471,7 +471,8 @@ namespace SearchOnline
         {
             get
             {
-                string url = m_ProviderInstance.GetCachedThumbnailURL(SmallImageUrl);
+                // A folder made from a path (second constructor) holds no provider: it shows the image it was given.
+                string url = m_ProviderInstance != null ? m_ProviderInstance.GetCachedThumbnailURL(SmallImageUrl) : null;
                 if (url != null)
                 {
                     Logger.Log("Get thumbnail - CachedSmallImagePath - " + Title + ", " + url);
@@ -530,12 +531,15 @@ namespace SearchOnline
         public override ISearchFolder FindSubfolder(string pathToFind)
         {
             if (string.IsNullOrEmpty(pathToFind)) return null;
+            string fullPath = System.IO.Path.Combine(Path, pathToFind);
             foreach (ISearchFolder subfolder in Subfolders)
             {
-                // Only immediate children are compared, each against this path joined with the
-                // requested one, ignoring case; a path nested deeper is not matched.
-                if (string.Compare(subfolder.Path, System.IO.Path.Combine(Path, pathToFind), true) == 0)
+                // Each child is compared against this path joined with the requested one, ignoring
+                // case; a path nested deeper is looked for below the child that begins it.
+                if (string.Compare(subfolder.Path, fullPath, true) == 0)
                     return subfolder;
+                if (fullPath.StartsWith(subfolder.Path + System.IO.Path.DirectorySeparatorChar, StringComparison.OrdinalIgnoreCase))
+                    return subfolder.FindSubfolder(fullPath.Substring(subfolder.Path.Length + 1));
             }
             return null;
         }

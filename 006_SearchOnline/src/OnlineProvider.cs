@@ -105,8 +105,12 @@ namespace SearchOnline
             {
                 if (m_SignInController != value) {
                     Logger.Log("OnlineProvider SignInController - 1");
+                    var oldNotifyPropertyChanged = m_SignInController as System.ComponentModel.INotifyPropertyChanged;
+                    if (oldNotifyPropertyChanged != null) {
+                        oldNotifyPropertyChanged.PropertyChanged -= SubscriptionChanged;
+                    }
                     m_SignInController = value;
-                    var notifyPropertyChanged = (System.ComponentModel.INotifyPropertyChanged)m_SignInController;
+                    var notifyPropertyChanged = m_SignInController as System.ComponentModel.INotifyPropertyChanged;
                     if (notifyPropertyChanged != null) {
                         notifyPropertyChanged.PropertyChanged += SubscriptionChanged;
                     }
@@ -225,9 +229,10 @@ namespace SearchOnline
                         }
                         ++item.Model.TotalNumberApplies;
                     }
+                    return true;
                 }
             }
-            return true;
+            return false;
         }
         bool ValidateDownload(string downloadFilePath) {
             FileInfo currentFileInfo = new FileInfo(downloadFilePath);
@@ -368,7 +373,7 @@ namespace SearchOnline
         }
         public void ClearThumbnailCache() {
             try {
-                DigitalAssetManager.ResetCache();
+                if (DigitalAssetManager != null) DigitalAssetManager.ResetCache();
                 Directory.Delete(ThumbnailCacheFolder, true);
             }
             catch (Exception ) { }
@@ -528,7 +533,7 @@ namespace SearchOnline
 
             int iIndex = thumbnailURL.IndexOf("?sessionKey");
             string pureHyperlink = (iIndex < 0) ? thumbnailURL : thumbnailURL.Remove(iIndex);
-            pureHyperlink = pureHyperlink.Replace("http://", "");
+            pureHyperlink = pureHyperlink.Replace("http://", "").Replace("https://", "");
 
             String cachedPath = System.IO.Path.Combine(ThumbnailCacheFolder, pureHyperlink);
             if (!IsPathInsideFolder(cachedPath, ThumbnailCacheFolder))
@@ -557,17 +562,21 @@ namespace SearchOnline
         }
 
         private Task CreateThumbnailUpdateTask() {
+            // The task holds the queue and the token, not the provider, so the finalizer can run and cancel it.
+            var thumbnailQueue = m_ThumbnailQueue;
+            var token = m_CancellationTokenSource.Token;
             return Task.Factory.StartNew(() =>
             {
                 while (true) {
-                    if (m_CancellationTokenSource.Token.IsCancellationRequested) {
+                    if (token.IsCancellationRequested) {
                         break;
                     }
 
-                    var thumbnail = m_ThumbnailQueue.Take();
+                    var thumbnail = thumbnailQueue.Take(token);
                     try
                     {
-                        var myUri = new Uri(thumbnail.Item1);
+                        // A link starting with www is taken as http, as GetCachedThumbnailURL caches it.
+                        var myUri = new UriBuilder(thumbnail.Item1).Uri;
                         var path = System.IO.Path.GetDirectoryName(thumbnail.Item2);
                         var fileName = System.IO.Path.GetFileName(thumbnail.Item2);
                         FileUtils.DownloadFileIfNew(myUri, path, fileName);
@@ -576,7 +585,7 @@ namespace SearchOnline
                     }
                 }
 
-            }, m_CancellationTokenSource.Token);
+            }, token);
         }
     }
 }

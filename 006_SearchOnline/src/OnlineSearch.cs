@@ -607,7 +607,7 @@ namespace SearchOnline
           {
             Logger.LogStartTime("DigitalAssetManager.SearchByUserAction - Start - " + UserActionFilter.ToString());
             nTotalResultsAvail = m_Provider.DigitalAssetManager.SearchByUserAction(UserActionFilter.Value,
-              strMolecularQuery, searchFilter, SortOrder.Value, contentFilter, nIndex, nRequestCount,
+              strMolecularQuery, searchFilter, SortOrder.GetValueOrDefault(), contentFilter, nIndex, nRequestCount,
               oSearchResults);
             Logger.LogEndTime("DigitalAssetManager.SearchByUserAction - End - " + UserActionFilter.ToString());
           }
