@@ -49,8 +49,6 @@ namespace SearchWeb
                 using (StreamReader objStreamReader = new StreamReader(objWebResponse.GetResponseStream(), Encoding.UTF8))
                 {
                     strHTML = objStreamReader.ReadToEnd();
-                    objWebResponse.Close(); // Release the HttpWebResponse Resource.
-                    objStreamReader.Close();
                 }
             }
             catch (System.Exception)
