@@ -29,7 +29,7 @@ from urllib.parse import parse_qs, quote, urlencode, urlsplit, urlunsplit
 from xml.etree import ElementTree as ET
 
 # asset_type / sub_type text -> the number sent as assetType / assetSubType (Providers.AssetType /
-# AssetSubType values in 003_Providers/src/AssetTypes.cs).
+# AssetSubType values in Providers/AssetTypes.cs).
 ASSET_TYPES = {"bitmap": 4, "vector": 5, "powerclip_frame": 5, "text_frame": 5, "photoobject": 7, "template": 8,
                "fill": 9, "font": 10, "patternbitmap": 11, "patternvector": 12, "imagelist": 13, "framebitmap": 14,
                "app": 16, "extension": 17, "plugin": 18, "contentpack": 20, "plan": 21, "adspace": 22, "other": 28}
