@@ -152,7 +152,7 @@ namespace SearchWeb
                     string strTitle = "";
                     string strName = "";
                     string strImageURL = "";
-                    string strThumpbURL = "";
+                    string strThumbURL = "";
                     string strClass = "";
                     string strID = "";
                     string strWidth = "";
@@ -189,8 +189,8 @@ namespace SearchWeb
                                 {
                                     try
                                     {
-                                        Uri relitivePath = new Uri(m_Url, splits[s + 1]);
-                                        strImageURL = relitivePath.ToString();
+                                        Uri relativePath = new Uri(m_Url, splits[s + 1]);
+                                        strImageURL = relativePath.ToString();
                                     }
                                     catch (System.Exception)
                                     { }
@@ -203,20 +203,20 @@ namespace SearchWeb
                         {
                             if (FileUtils.IsWebAddress(splits[s + 1]))
                             {
-                                strThumpbURL = splits[s + 1];
+                                strThumbURL = splits[s + 1];
                             }
                             else
                             {
                                 if (splits[s + 1].StartsWith("//"))
                                 {
-                                    strThumpbURL = m_Url.Scheme + ":" + splits[s + 1];
+                                    strThumbURL = m_Url.Scheme + ":" + splits[s + 1];
                                 }
                                 else
                                 {
                                     try
                                     {
-                                        Uri relitivePath = new Uri(m_Url, splits[s + 1]);
-                                        strThumpbURL = relitivePath.ToString();
+                                        Uri relativePath = new Uri(m_Url, splits[s + 1]);
+                                        strThumbURL = relativePath.ToString();
                                     }
                                     catch (System.Exception)
                                     { }
@@ -236,8 +236,8 @@ namespace SearchWeb
                     }
 
                     // A thumb attribute takes priority over src as the result address.
-                    if (strThumpbURL != "")
-                        strImageURL = strThumpbURL;
+                    if (strThumbURL != "")
+                        strImageURL = strThumbURL;
                     // Title falls back from alt to id to class, then to null when all are empty.
                     if (strTitle == "")
                         strTitle = strID;
