@@ -249,11 +249,11 @@ namespace SearchWeb
 
                     strName = Path.GetFileName(strImageURL);
                     // Drops a query string from the file name, e.g. "a.png?v=2" becomes "a.png".
-                    int iCheck2 = strName.IndexOf('?');
+                    int iQuery = strName.IndexOf('?');
 
-                    if (iCheck2 >= 0)
+                    if (iQuery >= 0)
                     {
-                        strName = strName.Remove(iCheck2);
+                        strName = strName.Remove(iQuery);
                     }
                     // Width or height of "1" marks tracking pixels; the extension test is a
                     // substring check, so ".jpg" anywhere in the address passes.
