@@ -132,7 +132,6 @@ namespace SearchWeb
             // Non-greedy match takes each img tag up to its first '>', across line breaks.
             Regex regImg = new Regex(@"<img.*?>", RegexOptions.Compiled | RegexOptions.IgnoreCase | RegexOptions.Singleline);
             Match imageTag = regImg.Match(strHTML);
-            var urlParts = m_Url.ToString().Split('/');
 
             int instanceCount = 0;
 
@@ -260,8 +259,6 @@ namespace SearchWeb
                     if (strImageURL != "" && !urlsAdded.Contains(strImageURL) && strWidth != "1" && strHeight != "1" &&
                         (strImageURL.Contains(".jpg") || strImageURL.Contains(".png") || strImageURL.Contains(".gif")|| strImageURL.Contains(".bmp")))
                     {
-                        string strPath = strImageURL;
-
                         // Recorded before the item is built so the second pass skips it even if
                         // construction throws.
                         urlsAdded.Add(strImageURL);
@@ -274,7 +271,7 @@ namespace SearchWeb
                                                     strImageURL,
                                                     strImageURL,
                                                     strImageURL,
-                                                    strPath,
+                                                    strImageURL,
                                                     true,
                                                     0);
 
