@@ -72,7 +72,7 @@ namespace SearchWeb
             List<string> urlsAdded = new List<string>();
 
             //Search from original HTML
-            this.StartSearch(strHTML, urlsAdded);
+            this.SearchHtml(strHTML, urlsAdded);
 
             //Search from JavasScript-executed HTML
             int iStartTime = Environment.TickCount;
@@ -85,7 +85,7 @@ namespace SearchWeb
             // Null when rendering failed, timed out into a canceled page, or the 10 s wait ran out
             // first.
             if (m_FullHTML != null)                
-                this.StartSearch(m_FullHTML, urlsAdded);
+                this.SearchHtml(m_FullHTML, urlsAdded);
             
             this.Progress = 100;
         }
@@ -127,7 +127,7 @@ namespace SearchWeb
             m_bReadFullHTMLComplete = true;
         }
 
-        private void StartSearch(string strHTML, List<string> urlsAdded)
+        private void SearchHtml(string strHTML, List<string> urlsAdded)
         {
             // Non-greedy match takes each img tag up to its first '>', across line breaks.
             Regex regImg = new Regex(@"<img.*?>", RegexOptions.Compiled | RegexOptions.IgnoreCase | RegexOptions.Singleline);
