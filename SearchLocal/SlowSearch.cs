@@ -241,9 +241,6 @@ namespace SearchLocal
 
         private void SearchFolder(ISearchFolder folder, List<ISearchResultViewModel> results)
         {
-            string URI;
-            string[] Files;
-
             try
             {
                 if (IncludeFolders)
@@ -259,24 +256,21 @@ namespace SearchLocal
 
                 // Look at the files
 
-                Files = Directory.GetFiles(folder.Path);
-
-                foreach (string file in Files)
+                foreach (string file in Directory.GetFiles(folder.Path))
                 {
-                    URI = file;
                     if (CancellationPending)
                         break;
 
-                    string fname = Path.GetFileName(URI);
+                    string fname = Path.GetFileName(file);
                     if (!RegularExp.Match(fname).Success)
                         continue;
 
                     // Optimize - check as we go if file meets the extensions + if not those extensions
 
                     string ikey = null;
-                    if (CanAddSearchResult(URI, bCheckIkey, ref ikey))
+                    if (CanAddSearchResult(file, bCheckIkey, ref ikey))
                     {
-                        results.Add(new FileSystemItemViewModel(URI, ikey));
+                        results.Add(new FileSystemItemViewModel(file, ikey));
                     }
 
 
