@@ -318,9 +318,9 @@ namespace SearchLocal
             {
                 nCnt += folder.Subfolders.Count;
             }
-            double taskPerPer = dTaskAmount / nCnt; 
+            double dTaskAmountForRecurse = dTaskAmount / nCnt; 
 
-            Progress += taskPerPer;
+            Progress += dTaskAmountForRecurse;
 
             if (Recursive)
             {
@@ -342,7 +342,7 @@ namespace SearchLocal
                     else if (results.Count >= MaxNumResultsToGet)
                         break;
 
-                    Recurse(sf, taskPerPer, results);   
+                    Recurse(sf, dTaskAmountForRecurse, results);   
                 }
             }
         }
