@@ -299,7 +299,7 @@ namespace SearchFlickr
                     // Adds a share of 20 scaled by the requested count; e.g. 20 requested gives 20
                     // / 20 * 100 = 100, so progress can pass 100 before the final assignment sets
                     // it.
-                    Progress += 20.0 / (double)numResRequested * 100.0;
+                    Progress += 20.0 / numResRequested * 100.0;
 
                     if (CancellationPending) break;
                 }
