@@ -312,7 +312,8 @@ namespace SearchFlickr
             {
             }
 
-            // Progress always ends at 100, also after a fault, a cancel or an early break.
+            // Progress ends at 100 after the request loop, also after an XML-RPC fault, a cancel or an early
+            // break; the returns above and other exceptions leave it as it is.
             Progress = 100;
         }
 
