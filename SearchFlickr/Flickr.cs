@@ -299,7 +299,7 @@ namespace SearchFlickr
                     // Adds a share of 20 scaled by the requested count; e.g. 20 requested gives 20
                     // / 20 * 100 = 100, so progress can pass 100 before the final assignment sets
                     // it.
-                    Progress += 20.0 / (double)numResRequested * 100.0;
+                    Progress += 20.0 / numResRequested * 100.0;
 
                     if (CancellationPending) break;
                 }
@@ -312,7 +312,8 @@ namespace SearchFlickr
             {
             }
 
-            // Progress always ends at 100, also after a fault, a cancel or an early break.
+            // Progress ends at 100 after the request loop, also after an XML-RPC fault, a cancel or an early
+            // break; the returns above and other exceptions leave it as it is.
             Progress = 100;
         }
 
