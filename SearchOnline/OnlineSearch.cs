@@ -139,114 +139,114 @@ namespace SearchOnline
       List<Tuple<string, string>> searchFilter = new List<Tuple<string, string>>();
       if (AssetFilterList != null && AssetFilterList.Count == 1)
       {
-        string filName = null;
+        string filterValue = null;
         switch (AssetFilterList[0])
         {
           case AssetType.Fill:
-            filName = "fill";
+            filterValue = "fill";
             break;
           case AssetType.PatternBitmap:
-            filName = "patternbitmap";
+            filterValue = "patternbitmap";
             break;
           case AssetType.ImageList:
-            filName = "imagelist";
+            filterValue = "imagelist";
             break;
           case AssetType.Font:
-            filName = "font";
+            filterValue = "font";
             break;
           case AssetType.FrameBitmap:
-            filName = "framebitmap";
+            filterValue = "framebitmap";
             break;
           case AssetType.Bitmap:
-            filName = "bitmap";
+            filterValue = "bitmap";
             break;
           case AssetType.PhotoObject:
-            filName = "photoobject";
+            filterValue = "photoobject";
             break;
           case AssetType.Template:
-            filName = "template";
+            filterValue = "template";
             break;
           case AssetType.PatternVector:
-            filName = "patternvector";
+            filterValue = "patternvector";
             break;
           case AssetType.VectorGraphics:
-            filName = "vector";
+            filterValue = "vector";
             break;
           case AssetType.Applications:
-            filName = "app";
+            filterValue = "app";
             break;
           case AssetType.Extensions:
-            filName = "extension";
+            filterValue = "extension";
             break;
           case AssetType.Plugins:
-            filName = "plugin";
+            filterValue = "plugin";
             break;
           case AssetType.Plans:
-            filName = "plan";
+            filterValue = "plan";
             break;
           case AssetType.Directories:
-            filName = "adspace";
+            filterValue = "adspace";
             break;
           case AssetType.ContentPacks:
-            filName = "contentpack";
+            filterValue = "contentpack";
             break;
           case AssetType.Other:
-            filName = "other";
+            filterValue = "other";
             break;
         }
-        if (filName != null)
+        if (filterValue != null)
         {
-          searchFilter.Add(new Tuple<string, string>("asset_type", filName));
+          searchFilter.Add(new Tuple<string, string>("asset_type", filterValue));
         }
       }
       if (SubTypeFilterList != null && SubTypeFilterList.Count == 1)
       {
-        string filName = null;
+        string filterValue = null;
         switch (SubTypeFilterList[0])
         {
           case AssetSubType.BitmapTiles:
-            filName = "bitmap-tiles";
+            filterValue = "bitmap-tiles";
             break;
           case AssetSubType.VectorTiles:
-            filName = "vector-tiles";
+            filterValue = "vector-tiles";
             break;
           case AssetSubType.Fountain:
-            filName = "fountain";
+            filterValue = "fountain";
             break;
           case AssetSubType.Generic:
-            filName = "generic";
+            filterValue = "generic";
             break;
           case AssetSubType.VSTA:
-            filName = "vsta";
+            filterValue = "vsta";
             break;
           case AssetSubType.VBA:
-            filName = "vba";
+            filterValue = "vba";
             break;
           case AssetSubType.CPG:
-            filName = "cpg";
+            filterValue = "cpg";
             break;
           case AssetSubType.AddOn:
-            filName = "addon";
+            filterValue = "addon";
             break;
           case AssetSubType.Plugin:
-            filName = "plugin";
+            filterValue = "plugin";
             break;
           case AssetSubType.Other:
-            filName = "other";
+            filterValue = "other";
             break;
           case AssetSubType.FontPack:
-            filName = "fontpack";
+            filterValue = "fontpack";
             break;
           case AssetSubType.ThemePack:
-            filName = "themepack";
+            filterValue = "themepack";
             break;
           case AssetSubType.TemplatePack:
-            filName = "templatepack";
+            filterValue = "templatepack";
             break;
         }
-        if (filName != null)
+        if (filterValue != null)
         {
-          searchFilter.Add(new Tuple<string, string>("sub_type", filName));
+          searchFilter.Add(new Tuple<string, string>("sub_type", filterValue));
         }
       }
       if (searchFilter.Count > 0)
