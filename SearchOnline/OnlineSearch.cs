@@ -494,14 +494,14 @@ namespace SearchOnline
             (AssetFilterList.Count == 1 && AssetFilterList.Contains(AssetType.Other))) return;
 
         SearchCriteriaBuilder searchCriteriaBuilder = new SearchCriteriaBuilder();
-        string strMolecularQuery = null;
+        string strQuery = null;
         if (SearchFilter != null)
         {
-          strMolecularQuery = "(" + SearchFilter + ")";
+          strQuery = "(" + SearchFilter + ")";
         }
         else
         {
-          strMolecularQuery = "";
+          strQuery = "";
         }
 
         if (bSearchForEverything == false && !IsSearchByAssetID)
@@ -520,19 +520,19 @@ namespace SearchOnline
           searchCriteriaBuilder.SetFolders(bSubfolders, searchFolders);
         }
 
-        string strMolecular = searchCriteriaBuilder.Build();
+        string strCriteria = searchCriteriaBuilder.Build();
         // " AND " is added only when both parts are non-empty, so the query never starts or ends
         // with a dangling operator.
-        if (strMolecularQuery != "" && strMolecular.Length > 0)
+        if (strQuery != "" && strCriteria.Length > 0)
         {
-          strMolecularQuery += " AND ";
+          strQuery += " AND ";
         }
-        strMolecularQuery += strMolecular;
+        strQuery += strCriteria;
         // Double quotes are replaced with single quotes throughout the whole query string.
-        strMolecularQuery = strMolecularQuery.Replace('\"', '\'');
+        strQuery = strQuery.Replace('\"', '\'');
 
         // return if nothing to search for
-        if (bSearchForEverything == false && strMolecularQuery == "" && IsSearchByAssetID == false)
+        if (bSearchForEverything == false && strQuery == "" && IsSearchByAssetID == false)
         {
           return;
         }
@@ -551,11 +551,11 @@ namespace SearchOnline
           if (searchFilter == null)
           {
             //ignore localization, search fields and values are non-localized.
-            strMolecularQuery += CreateSearchPatternForAssetTypes(strMolecularQuery != "");
+            strQuery += CreateSearchPatternForAssetTypes(strQuery != "");
             // add SearchCriteria member for Template Sub types
-            strMolecularQuery += CreateSearchPatternForSubAssetTypes(strMolecularQuery != "");
+            strQuery += CreateSearchPatternForSubAssetTypes(strQuery != "");
             // add Search For Category filter
-            strMolecularQuery += CreateSearchPatternForTemplateCategories(strMolecularQuery != "");
+            strQuery += CreateSearchPatternForTemplateCategories(strQuery != "");
           }
         }
         if (!SupportsPaging)
@@ -607,17 +607,17 @@ namespace SearchOnline
           {
             Logger.LogStartTime("DigitalAssetManager.SearchByUserAction - Start - " + UserActionFilter.ToString());
             nTotalResultsAvail = m_Provider.DigitalAssetManager.SearchByUserAction(UserActionFilter.Value,
-              strMolecularQuery, searchFilter, SortOrder.GetValueOrDefault(), contentFilter, nIndex, nRequestCount,
+              strQuery, searchFilter, SortOrder.GetValueOrDefault(), contentFilter, nIndex, nRequestCount,
               oSearchResults);
             Logger.LogEndTime("DigitalAssetManager.SearchByUserAction - End - " + UserActionFilter.ToString());
           }
           else
           {
-            Logger.LogStartTime("DigitalAssetManager.Search - Start - " + strMolecularQuery);
+            Logger.LogStartTime("DigitalAssetManager.Search - Start - " + strQuery);
             // Without a sort order, sort value 0 is sent.
             TelvoRo.SortOrder nSortOrder = (TelvoRo.SortOrder)(this.SortOrder.HasValue ? (int)this.SortOrder.Value : 0);
-            nTotalResultsAvail = m_Provider.DigitalAssetManager.Search(strMolecularQuery, nSortOrder, contentFilter, nIndex, nRequestCount, oSearchResults);
-            Logger.LogEndTime("DigitalAssetManager.Search - End - " + strMolecularQuery);
+            nTotalResultsAvail = m_Provider.DigitalAssetManager.Search(strQuery, nSortOrder, contentFilter, nIndex, nRequestCount, oSearchResults);
+            Logger.LogEndTime("DigitalAssetManager.Search - End - " + strQuery);
           }
 
           // Folder entries are listed ahead of asset results, so the reported total includes them.
