@@ -646,9 +646,9 @@ namespace SearchOnline
               break;
             }
 
-            // Asset paths are included only when templates are among the selected types.
-            bool bIncludeAssetPath = AssetFilterList.Contains(AssetType.Template);
-            WebItemViewModel oWebItemVM = m_Provider.CreateWebItem(mdItem, bIncludeAssetPath);
+            // Item metadata is cached only when templates are among the selected types.
+            bool bCacheMetadata = AssetFilterList.Contains(AssetType.Template);
+            WebItemViewModel oWebItemVM = m_Provider.CreateWebItem(mdItem, bCacheMetadata);
 
             if (oWebItemVM != null)
             {
