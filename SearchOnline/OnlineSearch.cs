@@ -615,7 +615,7 @@ namespace SearchOnline
           {
             Logger.LogStartTime("DigitalAssetManager.Search - Start - " + strQuery);
             // Without a sort order, sort value 0 is sent.
-            TelvoRo.SortOrder nSortOrder = (TelvoRo.SortOrder)(this.SortOrder.HasValue ? (int)this.SortOrder.Value : 0);
+            TelvoRo.SortOrder nSortOrder = SortOrder.GetValueOrDefault();
             nTotalResultsAvail = m_Provider.DigitalAssetManager.Search(strQuery, nSortOrder, contentFilter, nIndex, nRequestCount, oSearchResults);
             Logger.LogEndTime("DigitalAssetManager.Search - End - " + strQuery);
           }
@@ -638,7 +638,6 @@ namespace SearchOnline
             break;
           }
 
-          int nTotal = Math.Min(TotalNumberResultsAvail, MaxNumResultsToGet);
           foreach (ItemMetadata mdItem in oSearchResults)
           {
             if (CancellationPending)
@@ -670,7 +669,7 @@ namespace SearchOnline
           // remaining 80 is shared out by items added against the smaller of the maximum and the
           // total. Example: 25 of 100 gives 20 + 0.25 * 80 = 40. A zero divisor is caught first so
           // no NaN is reported.
-          Progress = (nProgress == 0) ? (double)100 : ((Double)nNumAdded / nProgress) * 80 + 20;
+          Progress = (nProgress == 0) ? 100 : ((double)nNumAdded / nProgress) * 80 + 20;
 
           nRequestCount = nRequestCount + 10;
 
