@@ -664,12 +664,12 @@ namespace SearchOnline
           Results.AddRange(arrSearchTemplate);
           arrSearchTemplate.Clear();
 
-          int nProgress = Math.Min(MaxNumResultsToGet, TotalNumberResultsAvail);
+          int nResultsExpected = Math.Min(MaxNumResultsToGet, TotalNumberResultsAvail);
           // Progress runs from 20 to 100: the first 20 is set before the search starts, and the
           // remaining 80 is shared out by items added against the smaller of the maximum and the
           // total. Example: 25 of 100 gives 20 + 0.25 * 80 = 40. A zero divisor is caught first so
           // no NaN is reported.
-          Progress = (nProgress == 0) ? 100 : ((double)nNumAdded / nProgress) * 80 + 20;
+          Progress = (nResultsExpected == 0) ? 100 : ((double)nNumAdded / nResultsExpected) * 80 + 20;
 
           nRequestCount = nRequestCount + 10;
 
