@@ -480,7 +480,7 @@ namespace SearchOnline
         // 'EVERYTHING' search
         bool bSearchForEverything = ((IsSearchByAssetID == false) && (Tokens.Count == 1) && (Tokens[0] == "*.*"));
 
-        // if we have no tokens left and there are no sub folders to display we can just return without the search succeeded.
+        // if everything is searched for and there are sub folders to display, the folders are the results and we can return without searching.
         if (bSearchForEverything && IncludeFolders && m_SearchScope.Subfolders != null &&
             m_SearchScope.Subfolders.Count > 0)
         {
