@@ -155,7 +155,7 @@ namespace SearchOnline
                     }
                     // Maps the result count onto 20 to 100. Example: 500 of a 1000 cap gives 0.5 ×
                     // 80 + 20 = 60.
-                    Progress = ((double)Results.Count / (double)MaxNumResultsToGet) * 80 + 20;
+                    Progress = ((double)Results.Count / MaxNumResultsToGet) * 80 + 20;
 
                     if (Results.Count >= MaxNumResultsToGet)
                     {
