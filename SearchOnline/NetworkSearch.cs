@@ -16,7 +16,7 @@ namespace SearchOnline
         #region Overrides
 
         /// <summary>
-        /// Worker method that performs the actual search. Gets called from the BeginSearch method which is run in a separate thread.
+        /// Worker method that performs the actual search. Gets called from the StartSearch method, which runs it in a separate thread when asynchronous.
         /// </summary>
         /// <param name="sender">The sender.</param>
         /// <param name="e">The <see cref="System.ComponentModel.DoWorkEventArgs"/> instance containing the event data.</param>
