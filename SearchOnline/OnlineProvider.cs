@@ -295,7 +295,7 @@ namespace SearchOnline
             }
             // Either AUFLOCAL\UserContent\Applications\...
             else if (assetType == AssetType.Application) {
-                downloadFolder = Path.Combine(AppBoxInfo.GetInstance().AppUserContentDir, "Applications"); ;
+                downloadFolder = Path.Combine(AppBoxInfo.GetInstance().AppUserContentDir, "Applications");
             }
             // or AUFLOCAL\UserContent\Extensions\...
             else if (assetType == AssetType.Plugin) {
