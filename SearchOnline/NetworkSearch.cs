@@ -16,7 +16,7 @@ namespace SearchOnline
         #region Overrides
 
         /// <summary>
-        /// Worker method that performs the actual search. Gets called from the BeginSearch method which is run in a separate thread.
+        /// Worker method that performs the actual search. Gets called from the StartSearch method, which runs it in a separate thread when asynchronous.
         /// </summary>
         /// <param name="sender">The sender.</param>
         /// <param name="e">The <see cref="System.ComponentModel.DoWorkEventArgs"/> instance containing the event data.</param>
@@ -155,7 +155,7 @@ namespace SearchOnline
                     }
                     // Maps the result count onto 20 to 100. Example: 500 of a 1000 cap gives 0.5 ×
                     // 80 + 20 = 60.
-                    Progress = ((double)Results.Count / (double)MaxNumResultsToGet) * 80 + 20;
+                    Progress = ((double)Results.Count / MaxNumResultsToGet) * 80 + 20;
 
                     if (Results.Count >= MaxNumResultsToGet)
                     {

@@ -139,114 +139,114 @@ namespace SearchOnline
       List<Tuple<string, string>> searchFilter = new List<Tuple<string, string>>();
       if (AssetFilterList != null && AssetFilterList.Count == 1)
       {
-        string filName = null;
+        string filterValue = null;
         switch (AssetFilterList[0])
         {
           case AssetType.Fill:
-            filName = "fill";
+            filterValue = "fill";
             break;
           case AssetType.PatternBitmap:
-            filName = "patternbitmap";
+            filterValue = "patternbitmap";
             break;
           case AssetType.ImageList:
-            filName = "imagelist";
+            filterValue = "imagelist";
             break;
           case AssetType.Font:
-            filName = "font";
+            filterValue = "font";
             break;
           case AssetType.FrameBitmap:
-            filName = "framebitmap";
+            filterValue = "framebitmap";
             break;
           case AssetType.Bitmap:
-            filName = "bitmap";
+            filterValue = "bitmap";
             break;
           case AssetType.PhotoObject:
-            filName = "photoobject";
+            filterValue = "photoobject";
             break;
           case AssetType.Template:
-            filName = "template";
+            filterValue = "template";
             break;
           case AssetType.PatternVector:
-            filName = "patternvector";
+            filterValue = "patternvector";
             break;
           case AssetType.VectorGraphics:
-            filName = "vector";
+            filterValue = "vector";
             break;
           case AssetType.Applications:
-            filName = "app";
+            filterValue = "app";
             break;
           case AssetType.Extensions:
-            filName = "extension";
+            filterValue = "extension";
             break;
           case AssetType.Plugins:
-            filName = "plugin";
+            filterValue = "plugin";
             break;
           case AssetType.Plans:
-            filName = "plan";
+            filterValue = "plan";
             break;
           case AssetType.Directories:
-            filName = "adspace";
+            filterValue = "adspace";
             break;
           case AssetType.ContentPacks:
-            filName = "contentpack";
+            filterValue = "contentpack";
             break;
           case AssetType.Other:
-            filName = "other";
+            filterValue = "other";
             break;
         }
-        if (filName != null)
+        if (filterValue != null)
         {
-          searchFilter.Add(new Tuple<string, string>("asset_type", filName));
+          searchFilter.Add(new Tuple<string, string>("asset_type", filterValue));
         }
       }
       if (SubTypeFilterList != null && SubTypeFilterList.Count == 1)
       {
-        string filName = null;
+        string filterValue = null;
         switch (SubTypeFilterList[0])
         {
           case AssetSubType.BitmapTiles:
-            filName = "bitmap-tiles";
+            filterValue = "bitmap-tiles";
             break;
           case AssetSubType.VectorTiles:
-            filName = "vector-tiles";
+            filterValue = "vector-tiles";
             break;
           case AssetSubType.Fountain:
-            filName = "fountain";
+            filterValue = "fountain";
             break;
           case AssetSubType.Generic:
-            filName = "generic";
+            filterValue = "generic";
             break;
           case AssetSubType.VSTA:
-            filName = "vsta";
+            filterValue = "vsta";
             break;
           case AssetSubType.VBA:
-            filName = "vba";
+            filterValue = "vba";
             break;
           case AssetSubType.CPG:
-            filName = "cpg";
+            filterValue = "cpg";
             break;
           case AssetSubType.AddOn:
-            filName = "addon";
+            filterValue = "addon";
             break;
           case AssetSubType.Plugin:
-            filName = "plugin";
+            filterValue = "plugin";
             break;
           case AssetSubType.Other:
-            filName = "other";
+            filterValue = "other";
             break;
           case AssetSubType.FontPack:
-            filName = "fontpack";
+            filterValue = "fontpack";
             break;
           case AssetSubType.ThemePack:
-            filName = "themepack";
+            filterValue = "themepack";
             break;
           case AssetSubType.TemplatePack:
-            filName = "templatepack";
+            filterValue = "templatepack";
             break;
         }
-        if (filName != null)
+        if (filterValue != null)
         {
-          searchFilter.Add(new Tuple<string, string>("sub_type", filName));
+          searchFilter.Add(new Tuple<string, string>("sub_type", filterValue));
         }
       }
       if (searchFilter.Count > 0)
@@ -480,7 +480,7 @@ namespace SearchOnline
         // 'EVERYTHING' search
         bool bSearchForEverything = ((IsSearchByAssetID == false) && (Tokens.Count == 1) && (Tokens[0] == "*.*"));
 
-        // if we have no tokens left and there are no sub folders to display we can just return without the search succeeded.
+        // if everything is searched for and there are sub folders to display, the folders are the results and we can return without searching.
         if (bSearchForEverything && IncludeFolders && m_SearchScope.Subfolders != null &&
             m_SearchScope.Subfolders.Count > 0)
         {
@@ -494,14 +494,14 @@ namespace SearchOnline
             (AssetFilterList.Count == 1 && AssetFilterList.Contains(AssetType.Other))) return;
 
         SearchCriteriaBuilder searchCriteriaBuilder = new SearchCriteriaBuilder();
-        string strMolecularQuery = null;
+        string strQuery = null;
         if (SearchFilter != null)
         {
-          strMolecularQuery = "(" + SearchFilter + ")";
+          strQuery = "(" + SearchFilter + ")";
         }
         else
         {
-          strMolecularQuery = "";
+          strQuery = "";
         }
 
         if (bSearchForEverything == false && !IsSearchByAssetID)
@@ -520,19 +520,19 @@ namespace SearchOnline
           searchCriteriaBuilder.SetFolders(bSubfolders, searchFolders);
         }
 
-        string strMolecular = searchCriteriaBuilder.Build();
+        string strCriteria = searchCriteriaBuilder.Build();
         // " AND " is added only when both parts are non-empty, so the query never starts or ends
         // with a dangling operator.
-        if (strMolecularQuery != "" && strMolecular.Length > 0)
+        if (strQuery != "" && strCriteria.Length > 0)
         {
-          strMolecularQuery += " AND ";
+          strQuery += " AND ";
         }
-        strMolecularQuery += strMolecular;
+        strQuery += strCriteria;
         // Double quotes are replaced with single quotes throughout the whole query string.
-        strMolecularQuery = strMolecularQuery.Replace('\"', '\'');
+        strQuery = strQuery.Replace('\"', '\'');
 
         // return if nothing to search for
-        if (bSearchForEverything == false && strMolecularQuery == "" && IsSearchByAssetID == false)
+        if (bSearchForEverything == false && strQuery == "" && IsSearchByAssetID == false)
         {
           return;
         }
@@ -551,11 +551,11 @@ namespace SearchOnline
           if (searchFilter == null)
           {
             //ignore localization, search fields and values are non-localized.
-            strMolecularQuery += CreateSearchPatternForAssetTypes(strMolecularQuery != "");
+            strQuery += CreateSearchPatternForAssetTypes(strQuery != "");
             // add SearchCriteria member for Template Sub types
-            strMolecularQuery += CreateSearchPatternForSubAssetTypes(strMolecularQuery != "");
+            strQuery += CreateSearchPatternForSubAssetTypes(strQuery != "");
             // add Search For Category filter
-            strMolecularQuery += CreateSearchPatternForTemplateCategories(strMolecularQuery != "");
+            strQuery += CreateSearchPatternForTemplateCategories(strQuery != "");
           }
         }
         if (!SupportsPaging)
@@ -607,17 +607,17 @@ namespace SearchOnline
           {
             Logger.LogStartTime("DigitalAssetManager.SearchByUserAction - Start - " + UserActionFilter.ToString());
             nTotalResultsAvail = m_Provider.DigitalAssetManager.SearchByUserAction(UserActionFilter.Value,
-              strMolecularQuery, searchFilter, SortOrder.GetValueOrDefault(), contentFilter, nIndex, nRequestCount,
+              strQuery, searchFilter, SortOrder.GetValueOrDefault(), contentFilter, nIndex, nRequestCount,
               oSearchResults);
             Logger.LogEndTime("DigitalAssetManager.SearchByUserAction - End - " + UserActionFilter.ToString());
           }
           else
           {
-            Logger.LogStartTime("DigitalAssetManager.Search - Start - " + strMolecularQuery);
+            Logger.LogStartTime("DigitalAssetManager.Search - Start - " + strQuery);
             // Without a sort order, sort value 0 is sent.
-            TelvoRo.SortOrder nSortOrder = (TelvoRo.SortOrder)(this.SortOrder.HasValue ? (int)this.SortOrder.Value : 0);
-            nTotalResultsAvail = m_Provider.DigitalAssetManager.Search(strMolecularQuery, nSortOrder, contentFilter, nIndex, nRequestCount, oSearchResults);
-            Logger.LogEndTime("DigitalAssetManager.Search - End - " + strMolecularQuery);
+            TelvoRo.SortOrder nSortOrder = SortOrder.GetValueOrDefault();
+            nTotalResultsAvail = m_Provider.DigitalAssetManager.Search(strQuery, nSortOrder, contentFilter, nIndex, nRequestCount, oSearchResults);
+            Logger.LogEndTime("DigitalAssetManager.Search - End - " + strQuery);
           }
 
           // Folder entries are listed ahead of asset results, so the reported total includes them.
@@ -638,7 +638,6 @@ namespace SearchOnline
             break;
           }
 
-          int nTotal = Math.Min(TotalNumberResultsAvail, MaxNumResultsToGet);
           foreach (ItemMetadata mdItem in oSearchResults)
           {
             if (CancellationPending)
@@ -646,9 +645,9 @@ namespace SearchOnline
               break;
             }
 
-            // Asset paths are included only when templates are among the selected types.
-            bool bIncludeAssetPath = AssetFilterList.Contains(AssetType.Template);
-            WebItemViewModel oWebItemVM = m_Provider.CreateWebItem(mdItem, bIncludeAssetPath);
+            // Item metadata is cached only when templates are among the selected types.
+            bool bCacheMetadata = AssetFilterList.Contains(AssetType.Template);
+            WebItemViewModel oWebItemVM = m_Provider.CreateWebItem(mdItem, bCacheMetadata);
 
             if (oWebItemVM != null)
             {
@@ -665,12 +664,12 @@ namespace SearchOnline
           Results.AddRange(arrSearchTemplate);
           arrSearchTemplate.Clear();
 
-          int nProgress = Math.Min(MaxNumResultsToGet, TotalNumberResultsAvail);
+          int nResultsExpected = Math.Min(MaxNumResultsToGet, TotalNumberResultsAvail);
           // Progress runs from 20 to 100: the first 20 is set before the search starts, and the
           // remaining 80 is shared out by items added against the smaller of the maximum and the
           // total. Example: 25 of 100 gives 20 + 0.25 * 80 = 40. A zero divisor is caught first so
           // no NaN is reported.
-          Progress = (nProgress == 0) ? (double)100 : ((Double)nNumAdded / nProgress) * 80 + 20;
+          Progress = (nResultsExpected == 0) ? 100 : ((double)nNumAdded / nResultsExpected) * 80 + 20;
 
           nRequestCount = nRequestCount + 10;
 
