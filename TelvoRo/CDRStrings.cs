@@ -92,11 +92,11 @@ namespace TelvoRo
     /// <summary>
     /// Explicit values start at 1, so a default zero never matches any action.
     /// </summary>
-    Favorite = (int)1,
-    UpVote = (int)2,
-    DownVote = (int)3,
-    Hidden = (int)4,
-    Flagged = (int)5,
+    Favorite = 1,
+    UpVote = 2,
+    DownVote = 3,
+    Hidden = 4,
+    Flagged = 5,
   }
 
   public enum SortOrder
@@ -104,10 +104,10 @@ namespace TelvoRo
     /// <summary>
     /// Hotness is zero, so an unset sort order defaults to it.
     /// </summary>
-    Hotness = (int)0,
-    TopRated = (int)1,
-    TimeAdded = (int)2,
-    Downloads = (int)3,
+    Hotness = 0,
+    TopRated = 1,
+    TimeAdded = 2,
+    Downloads = 3,
   }
 }
 #pragma warning restore 1591
