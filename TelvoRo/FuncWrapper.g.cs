@@ -636,7 +636,7 @@ static unsafe partial class Module1
         SetBoolCallbackTarget((BoolCallbackHandle*)((byte*)wrapper + 4), callback);
     }
 
-    internal static void SetIpmCallback(TelvoRo.IPMMessageCallbackWrapper* wrapper, Func<IntPtr, string, string, uint, TelvoRo.IpmInt, bool> callback)
+    internal static void SetIpmCallback(TelvoRo.IPMMessageCallbackWrapper* wrapper, Func<IntPtr, string, string, uint, TelvoRo.IPMInt, bool> callback)
     {
         SetIpmCallbackTarget((IpmCallbackHandle*)((byte*)wrapper + 8), callback);
     }
@@ -845,15 +845,15 @@ static unsafe partial class Module1
     }
 
     [System.Security.SecuritySafeCritical]
-    internal static Func<IntPtr, string, string, uint, TelvoRo.IpmInt, bool> GetIpmCallback(IpmCallbackHandle* slot)
+    internal static Func<IntPtr, string, string, uint, TelvoRo.IPMInt, bool> GetIpmCallback(IpmCallbackHandle* slot)
     {
         GCHandle handle = GCHandle.FromIntPtr(new IntPtr(*(int*)slot));
-        return (Func<IntPtr, string, string, uint, TelvoRo.IpmInt, bool>)handle.Target;
+        return (Func<IntPtr, string, string, uint, TelvoRo.IPMInt, bool>)handle.Target;
     }
 
     [System.Security.SecurityCritical]
     [System.Diagnostics.DebuggerStepThrough]
-    internal static IpmCallbackHandle* SetIpmCallbackTarget(IpmCallbackHandle* slot, Func<IntPtr, string, string, uint, TelvoRo.IpmInt, bool> target)
+    internal static IpmCallbackHandle* SetIpmCallbackTarget(IpmCallbackHandle* slot, Func<IntPtr, string, string, uint, TelvoRo.IPMInt, bool> target)
     {
         GCHandle handle = GCHandle.FromIntPtr(new IntPtr(*(int*)slot));
         handle.Target = target;
