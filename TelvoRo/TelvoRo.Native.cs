@@ -1,4 +1,4 @@
-// Native glue moved out of TelvoRo.cs: it calls the native core (Module1), which is not here, so it stays out of the build.
+// Native glue: it calls the native core (Module1), which is not here, so it stays out of the build.
 using global::System;
 using global::System.Collections;
 using global::System.Collections.Generic;
