@@ -82,16 +82,7 @@ public class WPFHwndHost : HwndHost, IKeyboardInputSink
         // The message goes to whatever window holds focus after SetFocus, which can be a child of
         // this host rather than the host itself.
         int msg = Module1.SendMessageW(Module1.GetFocus(), 135u, 0u, 0);
-        byte b;
-        if (msg != 0)
-        {
-            b = 1;
-        }
-        else
-        {
-            b = 0;
-        }
-        return b != 0;
+        return msg != 0;
     }
 
     /// <summary>
