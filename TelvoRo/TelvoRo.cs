@@ -604,9 +604,8 @@ internal class AssemblyResolver : IDisposable
         // handler stays null and Unregister does nothing.
         if (this.rootAssemblyPath != null && this.appDomain != null)
         {
-            ResolveEventHandler value = new ResolveEventHandler(this.Handler);
-            this.handler = value;
-            this.appDomain.AssemblyResolve += value;
+            this.handler = new ResolveEventHandler(this.Handler);
+            this.appDomain.AssemblyResolve += this.handler;
         }
     }
 
@@ -627,11 +626,9 @@ internal class AssemblyResolver : IDisposable
     public Assembly TryLoad(string location, string name)
     {
         string directoryName = Path.GetDirectoryName(location);
-        Assembly assembly;
-        string path;
         AssemblyName assemblyName = new AssemblyName(name);
-        path = Path.Combine(directoryName, assemblyName.Name) + ".dll";
-        assembly = null;
+        string path = Path.Combine(directoryName, assemblyName.Name) + ".dll";
+        Assembly assembly = null;
         if (!File.Exists(path))
         {
             return assembly;
@@ -649,9 +646,8 @@ internal class AssemblyResolver : IDisposable
 
     public Assembly Handler(object sender, ResolveEventArgs args)
     {
-        Assembly assembly;
         Assembly requestingAssembly = args.RequestingAssembly;
-        assembly = null;
+        Assembly assembly = null;
         // RequestingAssembly can be null, for example for loads not triggered by another assembly.
         // In that case only the root folder is tried.
         if (requestingAssembly != null)
