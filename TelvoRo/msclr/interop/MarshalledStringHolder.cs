@@ -14,8 +14,7 @@ namespace msclr.interop
         {
             // Copies the string into unmanaged UTF-16 memory that this node owns. A null string
             // yields IntPtr.Zero and a null output pointer.
-            IntPtr from = Marshal.StringToHGlobalUni(_from_object);
-            this._ip = from;
+            this._ip = Marshal.StringToHGlobalUni(_from_object);
             *_to_object = (char*)this._ip.ToPointer();
         }
 
