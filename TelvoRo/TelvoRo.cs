@@ -523,7 +523,7 @@ namespace TelvoRo
         }
 
         /// <summary>
-        /// Unregistering is cleared after the first call so a second call does nothing.
+        /// Unregisters this callback and drops its delegate, so a second call does nothing.
         /// </summary>
         private void DestroyCallbackWrapper()
         {
