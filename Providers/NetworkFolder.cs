@@ -89,10 +89,10 @@ namespace Providers
                         if (pEnum == null)
                             return m_subFolders;
 
-                        int nonDiscard;
+                        int fetched;
                         // The PIDL is freed at the end of each pass, and before a "continue"; the
                         // pointer is then cleared so the finally block does not free it again.
-                        while (pEnum.Next(1, out itemIdList, out nonDiscard) == 0)
+                        while (pEnum.Next(1, out itemIdList, out fetched) == 0)
                         {
                             string szTitle = ShellUtils.GetDisplayName(ShellFolder, itemIdList, NativeTypes.SHGDN.SHGDN_INFOLDER);
                             string szPath = ShellUtils.GetDisplayName(ShellFolder, itemIdList, NativeTypes.SHGDN.SHGDN_FORPARSING);
@@ -195,7 +195,7 @@ namespace Providers
 
             // After getting item ID, get information from the item Id by calling GetDisplayName
             IntPtr itemId = IntPtr.Zero;
-            bool bFound = false;
+            bool bReleaseShellFolder = false;
             string szTitle = "";
             string szPath = "";
 
@@ -204,17 +204,17 @@ namespace Providers
                 if (ShellFolder == null)
                 {
                     ShellFolder = ShellUtils.GetShellFolder(NativeTypes.CSIDL.CSIDL_NETWORK);
-                    // bFound here only means the shell folder was obtained just for this call, so
-                    // the finally block releases it again.
-                    bFound = true;
+                    // The shell folder was obtained just for this call, so the finally block
+                    // releases it again.
+                    bReleaseShellFolder = true;
                 }
 
                 if (ShellFolder != null)
                 {
-                    uint antelope = (uint)pathPartToFind.Length;
+                    uint eaten = (uint)pathPartToFind.Length;
                     NativeTypes.SFGAO attribute = NativeTypes.SFGAO.SFGAO_NONE;
 
-                    ShellFolder.ParseDisplayName(IntPtr.Zero, IntPtr.Zero, pathPartToFind, ref antelope, out itemId, ref attribute);
+                    ShellFolder.ParseDisplayName(IntPtr.Zero, IntPtr.Zero, pathPartToFind, ref eaten, out itemId, ref attribute);
                     if (itemId != IntPtr.Zero)
                     {
                         if (IsRootNetworkFolder)
@@ -241,7 +241,7 @@ namespace Providers
                     Marshal.FreeCoTaskMem(itemId);
                 }
 
-                if (bFound)
+                if (bReleaseShellFolder)
                 {
                     if (ShellFolder != null)
                     {
