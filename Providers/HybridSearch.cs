@@ -33,7 +33,7 @@ namespace Providers
         }
 
         /// <summary>
-        /// ISearch LocalView implementation and Get and SetValues
+        /// ISearch LocalSearch implementation and Get and SetValues
         /// </summary>
         ISearch _LocalSearch;
         public ISearch LocalSearch
@@ -489,7 +489,7 @@ namespace Providers
                             if (webItemThatIsNew != null)
                             {
                                 //Remap the web result to the file item which has the same unique/guid
-                                fileSysItem.ItemForSCI = webItemThatIsNew as WebItemViewModel;
+                                fileSysItem.ItemForSCI = webItemThatIsNew;
                             }
 
                             //the file item has already been reported, so the later result is not inserted
@@ -498,11 +498,11 @@ namespace Providers
 
                         // Otherwise the earlier entry is replaced. If the new result is a file
                         // item, it takes over the older web item before that entry is removed.
-                        FileSystemItemViewModel existingAsFileSysItem = result as FileSystemItemViewModel;
-                        if (existingAsFileSysItem != null)
+                        FileSystemItemViewModel newAsFileSysItem = result as FileSystemItemViewModel;
+                        if (newAsFileSysItem != null)
                         {
                             //add the web result to the filesystem result but remove the older result.
-                            existingAsFileSysItem.ItemForSCI = Results[iChosen] as WebItemViewModel;
+                            newAsFileSysItem.ItemForSCI = Results[iChosen] as WebItemViewModel;
                         }
 
                         // The replacement is appended at the end, so the merged item moves from
