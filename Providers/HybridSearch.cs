@@ -225,7 +225,7 @@ namespace Providers
                 if (!m_bIsRefreshing)
                 {
                     // clear search results
-                    UIThread.BeginInvoke(DispatcherPriority.ApplicationIdle, new SendOrPostCallback(delegate(object param0)
+                    UIThread.BeginInvoke(DispatcherPriority.ApplicationIdle, new SendOrPostCallback(delegate(object state)
                             {
                                 lock (m_ModifyingResultsLock)
                                 {
@@ -383,7 +383,7 @@ namespace Providers
                         newItems.Add(resultUnderSCI);
 
                     UIThread.BeginInvoke(DispatcherPriority.ApplicationIdle,
-                        new SendOrPostCallback(delegate(object param0)
+                        new SendOrPostCallback(delegate(object state)
                         {
                             foreach (ISearchResultViewModel result in newItems)
                             {

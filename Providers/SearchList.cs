@@ -185,7 +185,7 @@ namespace Providers
                 {
                     // Send is synchronous. The changing thread blocks until the handlers finish on
                     // the context's thread. The list has already changed when they run.
-                    _synchronizationContext.Send((param0) => { CollectionChanged(this, change); }, null);
+                    _synchronizationContext.Send((state) => { CollectionChanged(this, change); }, null);
                 }
                 else
                 {
