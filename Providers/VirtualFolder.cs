@@ -275,7 +275,7 @@ namespace Providers
                 // Every virtual folder shows the shell icon of the common documents folder unless
                 // a derived class overrides Icon.
                 int res = ShellUtils.GetFolderIconIndex(CSIDL.CSIDL_COMMON_DOCUMENTS);
-                return ShellUtils.GetFolderIcon(res, 0);
+                return ShellUtils.GetFolderIcon(res, SHIL.SHIL_LARGE);
             }
         }
 

@@ -157,7 +157,7 @@ namespace Providers
                 // with provider-specific icon.
                 int res = Cyrofen.Utilities.ShellUtils.GetFolderIconIndex(
                                     Cyrofen.Utilities.NativeTypes.CSIDL.CSIDL_COMMON_DOCUMENTS);
-                return Cyrofen.Utilities.ShellUtils.GetFolderIcon(res, 0);
+                return Cyrofen.Utilities.ShellUtils.GetFolderIcon(res, Cyrofen.Utilities.NativeTypes.SHIL.SHIL_LARGE);
             }
         }
         #endregion //ISearchFolder interface
