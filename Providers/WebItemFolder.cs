@@ -75,7 +75,7 @@ namespace Providers
                     // may still be empty. Children arrive later through SetSubfolders.
                     try
                     {
-                        var search = ProviderInstance.NewSearch((ISearchFolder)this);
+                        var search = ProviderInstance.NewSearch(this);
                         search.Recursive = false;
                         search.IncludeFolders = true;
                         // Subfolder listings are limited to 5000 results.
