@@ -13,7 +13,7 @@ namespace Providers.Helpers
 {
     /// <summary>
     /// Utility class that implements <see cref="ISearch" />.  
-    /// base class for online,local,n and hy
+    /// Base class of the online, local, network, hybrid, web site and Flickr searches.
     /// </summary>
     public abstract class ThreadedSearch : Cyrofen.Utilities.PropertyChangeNotifier, ISearch
     {
