@@ -566,7 +566,6 @@ namespace Providers.Helpers
                 _Progress = value;
 
                 // Cancellation is not quick enough since we retrieve also the asset item on every result found.
-                int hash = Results.GetHashCode();
 
                 // Both notifications are raised only while someone is subscribed to
                 // ProgressChanged.
