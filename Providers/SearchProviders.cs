@@ -201,17 +201,15 @@ namespace Providers
                                     }
                                 }
                             }
-                            catch (Exception e)
+                            catch (Exception)
                             {
                                 // A failing DLL is skipped. The other DLLs keep loading.
-                                String sErr = e.Source;
                             }
                         });
                 }
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                String err = e.Source;
             }
             // The lists are replaced with new instances, so callers holding the old references do
             // not see the new contents.
