@@ -4,7 +4,7 @@ using System.Collections.Generic;
 namespace Providers
 {
     /// <summary>
-    /// Orders folders by title, ordinal per culture rules of string CompareTo.
+    /// Orders folders by title, by the culture rules of string CompareTo.
     /// </summary>
     public class SortFoldersByTitle : IComparer<ISearchFolder>
     {
