@@ -871,19 +871,19 @@ namespace Providers
 
                 // Tried in order: root UNC icon, zip thumbnail, shell thumbnail, then shell icon.
                 // The first non-null result wins.
-                BitmapSource m_Source = null;
+                BitmapSource source = null;
 
                 if (IsRootUNCPath)
                 {
-                    m_Source = (BitmapSource)LoadRootUNCThumb();
+                    source = (BitmapSource)LoadRootUNCThumb();
                 }
 
-                if (null == m_Source && ZipContainer.IsZipContainer(targetPath))
+                if (null == source && ZipContainer.IsZipContainer(targetPath))
                 {
-                    m_Source = (BitmapSource)ReadThumbnailFromZip(targetPath);
+                    source = (BitmapSource)ReadThumbnailFromZip(targetPath);
                 }
 
-                if (null == m_Source)
+                if (null == source)
                 {
                     bool lockTaken = false;
                     try
@@ -891,7 +891,7 @@ namespace Providers
                         // Monitor.Enter with lockTaken releases the lock only when it was actually
                         // taken, even if Enter throws.
                         System.Threading.Monitor.Enter(m_IOReadLock, ref lockTaken);
-                        m_Source = (BitmapSource)LoadThumbFromThumbnailInterfaces(targetPath);
+                        source = (BitmapSource)LoadThumbFromThumbnailInterfaces(targetPath);
                     }
                     finally
                     {
@@ -899,18 +899,18 @@ namespace Providers
                     }
                 }
 
-                if (null == m_Source)
+                if (null == source)
                 {
                     // Fall back on Thumbnail Icons
-                    m_Source = (BitmapSource)LoadThumbFromIconInterfaces(targetPath);
+                    source = (BitmapSource)LoadThumbFromIconInterfaces(targetPath);
                 }
 
-                if (m_Source != null)
+                if (source != null)
                 {
                     // Frozen so the image can be handed to the UI thread from this thread.
-                    m_Source.Freeze();
-                    SetThumbnailForTray(m_Source);
-                    m_Thumbnail = m_Source;
+                    source.Freeze();
+                    SetThumbnailForTray(source);
+                    m_Thumbnail = source;
                     m_bShowingEmptyThumb = false;
                     m_bShowingNoImageThumb = false;
                     IsRealThumbLoaded = true;
@@ -927,7 +927,7 @@ namespace Providers
             if (CancelLoadBitmap)
                 return null;
 
-            ImageSource m_Source = null;
+            ImageSource source = null;
 
             if (Environment.OSVersion.Version.Major >= 6) // Vista or higher
             {
@@ -938,13 +938,13 @@ namespace Providers
                     // For folders, the first request asks only for an already cached thumbnail.
                     resize |= SIIGBF.SIIGBF_INCACHEONLY;
                 }
-                m_Source = Shell.GetThumbnailFromIShellItemImageFactory(targetPath, (int)resize);
+                source = Shell.GetThumbnailFromIShellItemImageFactory(targetPath, (int)resize);
                 // A cached folder thumbnail smaller than 256 on either side is fetched again
                 // without the cache-only flag.
-                if (Directory.Exists(targetPath) && m_Source != null && (m_Source.Width < 256 || m_Source.Height < 256))
+                if (Directory.Exists(targetPath) && source != null && (source.Width < 256 || source.Height < 256))
                 {
                     resize = SIIGBF.SIIGBF_THUMBNAILONLY;
-                    m_Source = Shell.GetThumbnailFromIShellItemImageFactory(targetPath, (int)resize);
+                    source = Shell.GetThumbnailFromIShellItemImageFactory(targetPath, (int)resize);
                 }
 
                 if (CancelLoadBitmap)
@@ -953,14 +953,14 @@ namespace Providers
                 // Font files in the system fonts folder are copied to the temp folder to get a
                 // thumbnail. File.Copy throws when a file of that name is already there, and the
                 // load then fails.
-                if (null == m_Source && string.Equals(System.IO.Path.GetDirectoryName(Path), kSystemFontFolder, StringComparison.OrdinalIgnoreCase))
+                if (null == source && string.Equals(System.IO.Path.GetDirectoryName(Path), kSystemFontFolder, StringComparison.OrdinalIgnoreCase))
                 {
                     // Copy the file to a local temp path
                     string tempPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), System.IO.Path.GetFileName(targetPath));
                     File.Copy(targetPath, tempPath);
                     try
                     {
-                        m_Source = Shell.GetThumbnailFromIShellItemImageFactory(tempPath, (int)resize);
+                        source = Shell.GetThumbnailFromIShellItemImageFactory(tempPath, (int)resize);
                     }
                     finally
                     {
@@ -973,22 +973,22 @@ namespace Providers
                 if (CancelLoadBitmap)
                     return null;
 
-                if (null == m_Source)
+                if (null == source)
                 {
                     // For executables, dlls, etc
-                    m_Source = Shell.GetThumbnailFromIThumbnailProvider(targetPath);
+                    source = Shell.GetThumbnailFromIThumbnailProvider(targetPath);
                 }
             }
 
-            if (null == m_Source)
+            if (null == source)
             {
                 if (CancelLoadBitmap)
                     return null;
                 // This is also the only thumbnail path below Windows version 6.
-                m_Source = Shell.GetThumbnailFromIExtractImage(targetPath);
+                source = Shell.GetThumbnailFromIExtractImage(targetPath);
             }
 
-            return m_Source;
+            return source;
         }
 
         private ImageSource LoadThumbFromIconInterfaces(string targetPath)
@@ -1005,26 +1005,26 @@ namespace Providers
             if (CancelLoadBitmap)
                 return null;
 
-            ImageSource m_Source = null;
+            ImageSource source = null;
 
             if (Environment.OSVersion.Version.Major >= 6)
             {
                 // Windows Vista and higher
-                m_Source = Shell.GetThumbnailFromIShellItemImageFactory(targetPath, (int)SIIGBF.SIIGBF_ICONONLY);
+                source = Shell.GetThumbnailFromIShellItemImageFactory(targetPath, (int)SIIGBF.SIIGBF_ICONONLY);
             }
 
             if (CancelLoadBitmap)
                 return null;
 
-            if (null == m_Source)
+            if (null == source)
             {
                 // Fall back on icon for specific folder or generic folder
                 var factor = Environment.OSVersion.Version.Major >= 6 ? SHIL.SHIL_JUMBO : SHIL.SHIL_EXTRALARGE; 
                 var folderIndex = ShellUtils.GetFolderIconIndex(targetPath);
-                m_Source = ShellUtils.GetFolderIcon(folderIndex, factor);
+                source = ShellUtils.GetFolderIcon(folderIndex, factor);
             }
 
-            return m_Source;
+            return source;
         }
 
         private void LoadThumbSTA(string targetPath)
@@ -1036,33 +1036,33 @@ namespace Providers
                 m_bShowingEmptyThumb = false;
                 m_bShowingNoImageThumb = false;
 
-                BitmapSource m_Source = null;
+                BitmapSource source = null;
 
                 // check if the OS is Windows Vista
                 if (Environment.OSVersion.Version.Major == 6 && Environment.OSVersion.Version.Minor == 0 && FontUtils.IsFontFile(Path))
                 {
-                    m_Source = (BitmapSource)Shell.GetThumbnailFromIShellItemImageFactory(targetPath, (int)SIIGBF.SIIGBF_RESIZETOFIT);
+                    source = (BitmapSource)Shell.GetThumbnailFromIShellItemImageFactory(targetPath, (int)SIIGBF.SIIGBF_RESIZETOFIT);
                 }
                 else
                 {
-                    m_Source = (BitmapSource)Shell.GetThumbnailFromIExtractIcon(targetPath);
+                    source = (BitmapSource)Shell.GetThumbnailFromIExtractIcon(targetPath);
                 }
 
                 // Use a no-image fallback
-                if (null == m_Source)
+                if (null == source)
                 {
                     // The no-image fallback sets m_bShowingNoImageThumb, so the UI can tell it
                     // apart from a real image.
-                    m_Source = new BitmapImage(new Uri("pack://application:,,,/Providers;component/NoThumb.png", UriKind.Absolute));
+                    source = new BitmapImage(new Uri("pack://application:,,,/Providers;component/NoThumb.png", UriKind.Absolute));
                     m_bShowingNoImageThumb = true;
                 }
-                m_Source.Freeze();
+                source.Freeze();
                 // ClearImageMemory can run during the shell calls above; the cleared item then
                 // keeps nothing of this load.
                 if (!CancelLoadBitmap)
                 {
-                    SetThumbnailForTray(m_Source);
-                    m_STAThumbnail = m_Source;
+                    SetThumbnailForTray(source);
+                    m_STAThumbnail = source;
                     // Set directly, so the next read returns m_STAThumbnail.
                     m_bRealThumbLoaded = true;
                     NotifyPropertyChanged("Thumbnail");
