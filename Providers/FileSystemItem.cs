@@ -885,17 +885,9 @@ namespace Providers
 
                 if (null == source)
                 {
-                    bool lockTaken = false;
-                    try
+                    lock (m_IOReadLock)
                     {
-                        // Monitor.Enter with lockTaken releases the lock only when it was actually
-                        // taken, even if Enter throws.
-                        System.Threading.Monitor.Enter(m_IOReadLock, ref lockTaken);
                         source = (BitmapSource)LoadThumbFromThumbnailInterfaces(targetPath);
-                    }
-                    finally
-                    {
-                        if (lockTaken) System.Threading.Monitor.Exit(m_IOReadLock);
                     }
                 }
 
