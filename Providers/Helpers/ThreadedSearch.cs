@@ -21,8 +21,8 @@ namespace Providers.Helpers
         private string _Keywords;
         private string m_SearchByAssetID;
 
-        private EventHandler<EventArgs> ProgressChangedEvent;
-        private EventHandler<EventArgs> SearchCompletedEvent;
+        public event EventHandler<EventArgs> ProgressChanged;
+        public event EventHandler<EventArgs> SearchCompleted;
 
         private string _Title;
         private string _TradeMarkSymbol;
@@ -194,13 +194,13 @@ namespace Providers.Helpers
         {
             // Running is now false, because IsBusy has cleared by the time this handler runs.
             NotifyPropertyChanged("Running");
-            if (SearchCompletedEvent != null)
+            if (SearchCompleted != null)
             {
                 // Exceptions from subscribers are swallowed so that one failing listener cannot
                 // stop the pending refresh below.
                 try
                 {
-                    SearchCompletedEvent(this, new EventArgs());
+                    SearchCompleted(this, new EventArgs());
                 }
                 catch (Exception) { };
             }
@@ -569,14 +569,14 @@ namespace Providers.Helpers
 
                 // Both notifications are raised only while someone is subscribed to
                 // ProgressChanged.
-                if (ProgressChangedEvent != null)
+                if (ProgressChanged != null)
                 {
                     // The total is still reported during cancellation, but ProgressChanged is
                     // suppressed below.
                     NotifyPropertyChanged("TotalNumberResultsAvail");
                     if (CancellationPending)
                         return;
-                    ProgressChangedEvent(this, new EventArgs());
+                    ProgressChanged(this, new EventArgs());
                 }
             }
         }
@@ -942,66 +942,5 @@ namespace Providers.Helpers
             return extensionFilterList;
         }
         #endregion // Filters
-
-        #region Event_Handling
-
-        public event EventHandler<EventArgs> ProgressChanged
-        {
-            add
-            {
-                // Lock-free add: read the current delegate, combine, and swap only if no other
-                // thread changed it meanwhile. Otherwise retry with the newer value.
-                EventHandler<EventArgs> localProgressChanged = ProgressChangedEvent;
-                EventHandler<EventArgs> initialProgressChanged;
-                do
-                {
-                    initialProgressChanged = localProgressChanged;
-                    EventHandler<EventArgs> combinedProgressChanged = (EventHandler<EventArgs>)Delegate.Combine(initialProgressChanged, value);
-                    localProgressChanged = Interlocked.CompareExchange<EventHandler<EventArgs>>(ref ProgressChangedEvent, combinedProgressChanged, initialProgressChanged);
-                } while (localProgressChanged != initialProgressChanged);
-            }
-            remove
-            {
-                // The same compare-and-swap loop as add, so concurrent removals never lose a
-                // handler.
-                EventHandler<EventArgs> localProgressChanged = ProgressChangedEvent;
-                EventHandler<EventArgs> initialProgressChanged;
-                do
-                {
-                    initialProgressChanged = localProgressChanged;
-                    EventHandler<EventArgs> combinedProgressChanged = (EventHandler<EventArgs>)Delegate.Remove(initialProgressChanged, value);
-                    localProgressChanged = Interlocked.CompareExchange<EventHandler<EventArgs>>(ref ProgressChangedEvent, combinedProgressChanged, initialProgressChanged);
-                } while (localProgressChanged != initialProgressChanged);
-            }
-        }
-
-        public event EventHandler<EventArgs> SearchCompleted
-        {
-            add
-            {
-                // The same compare-and-swap pattern as ProgressChanged, so subscriptions from any
-                // thread are not lost.
-                EventHandler<EventArgs> localSearchCompleted = SearchCompletedEvent;
-                EventHandler<EventArgs> initialSearchCompleted;
-                do
-                {
-                    initialSearchCompleted = localSearchCompleted;
-                    EventHandler<EventArgs> combinedSearchCompleted = (EventHandler<EventArgs>)Delegate.Combine(initialSearchCompleted, value);
-                    localSearchCompleted = Interlocked.CompareExchange<EventHandler<EventArgs>>(ref SearchCompletedEvent, combinedSearchCompleted, initialSearchCompleted);
-                } while (localSearchCompleted != initialSearchCompleted);
-            }
-            remove
-            {
-                EventHandler<EventArgs> localSearchCompleted = SearchCompletedEvent;
-                EventHandler<EventArgs> initialSearchCompleted;
-                do
-                {
-                    initialSearchCompleted = localSearchCompleted;
-                    EventHandler<EventArgs> combinedSearchCompleted = (EventHandler<EventArgs>)Delegate.Remove(initialSearchCompleted, value);
-                    localSearchCompleted = Interlocked.CompareExchange<EventHandler<EventArgs>>(ref SearchCompletedEvent, combinedSearchCompleted, initialSearchCompleted);
-                } while (localSearchCompleted != initialSearchCompleted);
-            }
-        }
-        #endregion  // Event_Handling
     }
 }
