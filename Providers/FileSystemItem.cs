@@ -1011,9 +1011,9 @@ namespace Providers
             if (null == source)
             {
                 // Fall back on icon for specific folder or generic folder
-                var factor = Environment.OSVersion.Version.Major >= 6 ? SHIL.SHIL_JUMBO : SHIL.SHIL_EXTRALARGE; 
+                var size = Environment.OSVersion.Version.Major >= 6 ? SHIL.SHIL_JUMBO : SHIL.SHIL_EXTRALARGE; 
                 var folderIndex = ShellUtils.GetFolderIconIndex(targetPath);
-                source = ShellUtils.GetFolderIcon(folderIndex, factor);
+                source = ShellUtils.GetFolderIcon(folderIndex, size);
             }
 
             return source;
