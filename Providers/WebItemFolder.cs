@@ -75,7 +75,7 @@ namespace Providers
                     // may still be empty. Children arrive later through SetSubfolders.
                     try
                     {
-                        var search = ProviderInstance.NewSearch((ISearchFolder)this);
+                        var search = ProviderInstance.NewSearch(this);
                         search.Recursive = false;
                         search.IncludeFolders = true;
                         // Subfolder listings are limited to 5000 results.
@@ -157,7 +157,7 @@ namespace Providers
                 // with provider-specific icon.
                 int res = Cyrofen.Utilities.ShellUtils.GetFolderIconIndex(
                                     Cyrofen.Utilities.NativeTypes.CSIDL.CSIDL_COMMON_DOCUMENTS);
-                return Cyrofen.Utilities.ShellUtils.GetFolderIcon(res, 0);
+                return Cyrofen.Utilities.ShellUtils.GetFolderIcon(res, Cyrofen.Utilities.NativeTypes.SHIL.SHIL_LARGE);
             }
         }
         #endregion //ISearchFolder interface
